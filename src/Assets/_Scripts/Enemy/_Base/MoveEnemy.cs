@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class MoveEnemy : MonoBehaviour
+{
+    [HideInInspector]
+    public bool EnemyReachPortal = false;
+
+    public virtual void OnEnemyReachPortal() {
+
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class Shoot_Sonic : ShootPivotPoint
+{
+    public override void ShootEnemy()
+    {
+        base.ShootEnemy();
+        PoolManager.instance.ReuseObject(instanceID, firePointGroup.GetPoint(0), targets.GetTarget(0));
+        state_Tower = State_Tower.WaitingForNextShoot;
+        initialTime = Time.timeSinceLevelLoad;
+
+
+    }
+}
