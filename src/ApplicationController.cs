@@ -6,6 +6,43 @@ using UnityEngine;
 using UnityEngine.AI;
 using UnityEngine.Networking;
 
+public class ApplicationController : MonoBehaviour
+{
+    public StoreID storeID;
+    [HideInInspector]
+    public GameConfig gameConfig = new GameConfig();
+
+    public static ApplicationController instance;
+
+    void Awake()
+    {
+        if (!instance)
+        {
+            instance = this;
+            DontDestroyOnLoad(gameObject);
+        }
+        else
+            Destroy(gameObject);
+    }
+}
+
+[System.Serializable]
+public class GameConfig
+{
+    public Map_ID mapID;
+    public Type_Stage typeStage;
+    public Difficulty difficulty;
+    public Game_Mode gameMode = Game_Mode.NA;
+
+    public void SetUp(Map_ID _mapID, Type_Stage _typeStage, Difficulty _difficulty, Game_Mode _gameMode)
+    {
+        mapID = _mapID;
+        typeStage = _typeStage;
+        difficulty = _difficulty;
+        gameMode = _gameMode;
+    }
+}
+
 [System.Serializable]
 public class AdvertisementData
 {

@@ -1,4 +1,3 @@
-using ProBuilder2.Common;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Serialization;

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
 using TMPro;
-using Misc.RTLSupport;
 
 public class UpgradeTowerManager : SimpleMenuPage<UpgradeTowerManager>
 {

@@ -214,7 +214,7 @@ public class TimeManager : MonoBehaviour {
 	void OnApplicationPause(bool pauseStatus)
 	{
 		Debug.Log ("OnApplicationPause");
-		if (Time.timeScale != 0 && Manager.instance.statusGame == GamePlayStatus.play)
+		if (Time.timeScale != 0 && Manager.instance.statusGame == StatusGame.play)
 		{
 			Btn_Pause ();
 		}

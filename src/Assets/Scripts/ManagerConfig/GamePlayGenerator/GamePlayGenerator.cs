@@ -1,4 +1,4 @@
-using Elrinex.DataStructureConfig;
+using static Elrinex.DataStructureConfig;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -11,7 +11,7 @@ public static class Extensions
         return (Arr.Length == j) ? Arr[0] : Arr[j];
     }
 
-    public static string GetMessage(ResponseRequestHttp message)
+    public static string GetMessage(this ResponseRequestHttp message)
     {
         string text = string.Empty;
 

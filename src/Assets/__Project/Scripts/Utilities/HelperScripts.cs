@@ -12,4 +12,14 @@ public static class Elrinex
     {
         return (float)Math.Round(value, _decimal);
     }
+
+    public static class DataStructureConfig
+    {
+        public struct TrackIDKey
+        {
+            public Map_ID mapID;
+            public Type_Stage typeStage;
+            public Difficulty difficulty;
+        }
+    }
 }

@@ -16,7 +16,7 @@ public class TrackInfo : MonoBehaviour {
         if (!trackInfo.bandPadlock) {
             ApplicationController.instance.gameConfig.typeStage = trackInfo.typeStage;
             ApplicationController.instance.gameConfig.mapID = trackInfo.mapID;
-            ApplicationController.instance.gameConfig.gameMode = Game_Mode.Normal;
+            ApplicationController.instance.gameConfig.gameMode = Game_Mode.Story;
             AnalyticsClass.Event_PlayStage(ApplicationController.instance.gameConfig);
             NewScene.instance.LoadMultipleScene(trackInfo.typeStage.ToString(), Type_Stage.WorldMap_UIMenu.ToString(), Type_Audio.WorldMap_ID_1, true);
         }

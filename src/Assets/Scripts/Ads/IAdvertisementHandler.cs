@@ -1,0 +1,5 @@
+public interface IAdvertisementHandler
+{
+    void Finished();
+    void Failed();
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class ParticleEmision : MonoBehaviour
+{
+    public void Play()
+    {
+    }
+}

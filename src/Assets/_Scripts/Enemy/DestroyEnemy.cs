@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class DestroyEnemy : MonoBehaviour
+{
+    public void EnemyReachPortal()
+    {
+    }
+}
