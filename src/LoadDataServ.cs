@@ -63,7 +63,7 @@ public class LoadDataServ : MonoBehaviour
 
 	IEnumerator GetLogIn(string username, string password)
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/logIn/" + username + "&" + password;
+		string url = ServerKey.url + "logIn/" + username + "&" + password;
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 		
@@ -84,7 +84,7 @@ public class LoadDataServ : MonoBehaviour
 	
 	public IEnumerator CreateDefaultUser()
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/createGuestUser/";
+		string url = ServerKey.url + "createGuestUser/";
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 
@@ -100,7 +100,7 @@ public class LoadDataServ : MonoBehaviour
 
 	public IEnumerator GetRankingHighScore(RankingTracksInfo rankingTracksInfo, bool getAllPlayers = true)
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/rankingHighScore/" + (int)rankingTracksInfo.mapID + "&" + (int)rankingTracksInfo.typeStage + "&" + (int)rankingTracksInfo.difficulty + "&" + itemDB.user.playerID + "&" + getAllPlayers;
+		string url = ServerKey.url + "rankingHighScore/" + (int)rankingTracksInfo.mapID + "&" + (int)rankingTracksInfo.typeStage + "&" + (int)rankingTracksInfo.difficulty + "&" + itemDB.user.playerID + "&" + getAllPlayers;
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 
@@ -115,7 +115,7 @@ public class LoadDataServ : MonoBehaviour
 
 	public IEnumerator GetRankingTotalScore(RankingTracksInfo rankingTracksInfo, bool getAllPlayers = true)
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/rankingTotalScore/" + (int)rankingTracksInfo.mapID + "&" + (int)rankingTracksInfo.typeStage + "&" + (int)rankingTracksInfo.difficulty + "&" + itemDB.user.playerID + "&" + getAllPlayers;
+		string url = ServerKey.url + "rankingTotalScore/" + (int)rankingTracksInfo.mapID + "&" + (int)rankingTracksInfo.typeStage + "&" + (int)rankingTracksInfo.difficulty + "&" + itemDB.user.playerID + "&" + getAllPlayers;
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 
@@ -143,7 +143,7 @@ public class LoadDataServ : MonoBehaviour
 		form.AddField("score", score);
 		form.AddField("rating", rating);
 
-		UnityWebRequest www = UnityWebRequest.Post("http://203.0.113.10:3977/tdawaken/rankingData/", form);
+		UnityWebRequest www = UnityWebRequest.Post(ServerKey.url + "rankingData/", form);
 		yield return www.SendWebRequest();
 
 		if (www.isNetworkError || www.isHttpError)
@@ -156,7 +156,7 @@ public class LoadDataServ : MonoBehaviour
 
 	public IEnumerator GetRewardRankingHighScore()
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/rewardRankingHighScore/";
+		string url = ServerKey.url + "rewardRankingHighScore/";
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 
@@ -172,7 +172,7 @@ public class LoadDataServ : MonoBehaviour
 
 	public IEnumerator GetRewardRankingTotalScore()
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/rewardRankingTotalScore/";
+		string url = ServerKey.url + "rewardRankingTotalScore/";
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 
@@ -188,7 +188,7 @@ public class LoadDataServ : MonoBehaviour
 
 	public IEnumerator GetMessageUserData()
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/messageUserData/" + itemDB.user.playerID;
+		string url = ServerKey.url + "messageUserData/" + itemDB.user.playerID;
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 
@@ -215,7 +215,7 @@ public class LoadDataServ : MonoBehaviour
 		form.AddField("playerID", itemDB.user.playerID);
 		form.AddField("id", messageUserData.id);
 
-		UnityWebRequest www = UnityWebRequest.Post("http://203.0.113.10:3977/tdawaken/messageUserData/", form);
+		UnityWebRequest www = UnityWebRequest.Post(ServerKey.url + "messageUserData/", form);
 		yield return www.SendWebRequest();
 
 		if (www.isNetworkError || www.isHttpError)
@@ -230,7 +230,7 @@ public class LoadDataServ : MonoBehaviour
 
 	public IEnumerator GetRankingLeftDay()
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/rankingLeftDay/";
+		string url = ServerKey.url + "rankingLeftDay/";
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 
@@ -248,7 +248,7 @@ public class LoadDataServ : MonoBehaviour
 
 	public IEnumerator GetKeysUserPerDay()
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/keysUserPerDay/" + itemDB.user.playerID;
+		string url = ServerKey.url + "keysUserPerDay/" + itemDB.user.playerID;
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 
@@ -266,7 +266,7 @@ public class LoadDataServ : MonoBehaviour
 
 	public IEnumerator GetUserProgressCheckInReward()
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/userProgressCheckInDailyReward/" + itemDB.user.playerID;
+		string url = ServerKey.url + "userProgressCheckInDailyReward/" + itemDB.user.playerID;
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 
@@ -285,7 +285,7 @@ public class LoadDataServ : MonoBehaviour
 		WWWForm form = new WWWForm();
 		form.AddField("playerID", itemDB.user.playerID);
 
-		UnityWebRequest www = UnityWebRequest.Post("http://203.0.113.10:3977/tdawaken/checkInDailyReward/", form);
+		UnityWebRequest www = UnityWebRequest.Post(ServerKey.url + "checkInDailyReward/", form);
 		yield return www.SendWebRequest();
 
 		if (www.isNetworkError || www.isHttpError)
@@ -298,7 +298,7 @@ public class LoadDataServ : MonoBehaviour
 
 	public IEnumerator GetAdShow()
 	{
-		string url = "http://203.0.113.10:3977/tdawaken/adShow/" + (int)ApplicationController.instance.storeID;
+		string url = ServerKey.url + "adShow/" + (int)ApplicationController.instance.storeID;
 		UnityWebRequest www = UnityWebRequest.Get(url);
 		yield return www.SendWebRequest();
 

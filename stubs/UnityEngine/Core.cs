@@ -215,6 +215,9 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> messages = new Dictionary<(Type, string), MethodInfo>();
 		public static int frameCount { get; private set; }
 
+		/// <summary>Every live GameObject, in creation order (read by the host).</summary>
+		public static IReadOnlyList<GameObject> allObjects { get { return objects; } }
+
 		/// <summary>Folder that Resources.Load reads (Unity's Assets/Resources).</summary>
 		public static string resourcesPath = "Assets/Resources";
 

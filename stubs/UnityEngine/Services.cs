@@ -48,7 +48,7 @@ namespace UnityEngine
 		}
 
 		public static string GetString(string key, string defaultValue = "") { return Values().TryGetValue(key, out string v) ? v : defaultValue; }
-		public static void SetString(string key, string value) { Set(key, value); }
+		public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
 		public static int GetInt(string key, int defaultValue = 0) { return Values().TryGetValue(key, out string v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }
 		public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
 		public static float GetFloat(string key, float defaultValue = 0f) { return Values().TryGetValue(key, out string v) ? float.Parse(v, CultureInfo.InvariantCulture) : defaultValue; }

@@ -65,7 +65,7 @@ public class LogInRegister : SimpleMenuPage<LogInRegister>
         }
         IEnumerator GetLogIn(string username, string password)
         {
-            string url = "http://203.0.113.10:3977/tdawaken/logIn/" + username + "&" + password;
+            string url = ServerKey.url + "logIn/" + username + "&" + password;
             UnityWebRequest www = UnityWebRequest.Get(url);
             yield return www.SendWebRequest();
             string data = www.downloadHandler.text;
@@ -186,7 +186,7 @@ public class LogInRegister : SimpleMenuPage<LogInRegister>
             form.AddField("playerID", LoadDataServ.instance.itemDB.user.playerID);
             form.AddField("username", InputField_UserName.text);
             form.AddField("password", InputField_Password.text);
-            UnityWebRequest www = UnityWebRequest.Post("http://203.0.113.10:3977/tdawaken/register/" , form);
+            UnityWebRequest www = UnityWebRequest.Post(ServerKey.url + "register/" , form);
             yield return www.SendWebRequest();
             // Response
             if (www.isNetworkError || www.isHttpError)

@@ -15,6 +15,12 @@ public class TagKey
     public const string PortalLiveRef = "PortalLiveRef";
 }
 
+public class ServerKey
+{
+    // The game server's address; the host points it elsewhere (the example and the tests at 127.0.0.1).
+    public static string url = "http://203.0.113.10:3977/tdawaken/";
+}
+
 public class BuildSettings
 {
     public const string bundleVersion = "1.1.0";
