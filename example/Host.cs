@@ -12,6 +12,9 @@ using UnityEngine.UI;
 // clock, and typed commands (click, type, set, wait, show, scene, quit), one a line.
 public static class Host
 {
+    // Simulated time that passes after a click, a typed text or a set value, as between two taps.
+    const float AfterAction = 0.25f;
+
     /// <summary>Points the engine at the game's files and the server, registers the scenes and loads the first one.</summary>
     public static void Start(string dataPath, string serverUrl, string assetsPath, string firstScene = "Intro")
     {
@@ -63,7 +66,7 @@ public static class Host
         if (!button.interactable)
             return name + " is not interactable";
         button.onClick.Invoke();
-        Engine.Step();
+        Engine.Run(AfterAction);
         return "clicked " + name;
     }
 
@@ -73,7 +76,7 @@ public static class Host
         if (input == null)
             return "no active input field " + name;
         input.text = text;
-        Engine.Step();
+        Engine.Run(AfterAction);
         return "typed into " + name;
     }
 
@@ -87,7 +90,7 @@ public static class Host
             toggle.isOn = bool.Parse(value);
         else
             return "no active slider or toggle " + name;
-        Engine.Step();
+        Engine.Run(AfterAction);
         return "set " + name + " to " + value;
     }
 

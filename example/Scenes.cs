@@ -124,7 +124,10 @@ public static partial class Scenes
         checkIn.containerMenu = Build.Obj("CheckInRewardManager.containerMenu", checkInObject.transform);
         checkIn.containerItems = Build.Obj("CheckInRewardManager.containerItems", checkIn.containerMenu.transform).transform;
         for (int day = 1; day <= 7; day++)
-            Build.Component(typeof(ItemCheckInReward), "CheckInRewardManager.day" + day, checkIn.containerItems);
+        {
+            var item = (ItemCheckInReward)Build.Component(typeof(ItemCheckInReward), "CheckInRewardManager.day" + day, checkIn.containerItems);
+            item.imgClear.sprite = new Sprite { name = "Cleared" };
+        }
         Build.Fill(checkIn, "CheckInRewardManager", checkInObject.transform);
 
         Build.Script<RewardMessage>(Build.Obj("RewardMessage", root.transform));

@@ -1,5 +1,6 @@
 using System.IO;
-using UnityEngine;
+using System.Net;
+using System.Net.Sockets;
 
 // Starts the game as the example does, on a fresh data folder of the test's own.
 public static class Game
@@ -18,6 +19,18 @@ public static class Game
     public static string NewDataFolder()
     {
         return Directory.CreateTempSubdirectory("tdawaken").FullName;
+    }
+
+    /// <summary>The server stand-in on a free loopback port, its data in the folder; returns it and its address.</summary>
+    public static (GameServer server, string url) StartServer(string dataFolder)
+    {
+        var probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        var server = new GameServer(Path.Combine(dataFolder, "server.json"));
+        server.Start(port);
+        return (server, "http://127.0.0.1:" + port + "/tdawaken/");
     }
 
     /// <summary>Starts from Intro; with no server given, the address points at a closed loopback port.</summary>

@@ -239,7 +239,13 @@ namespace UnityEngine
 			foreach (var b in Behaviours().Where(b => b.started).ToList())
 				if (b.live && !b.destroyed) Send(b, "Update");
 
-			foreach (var c in coroutines.ToList()) if (!c.done && Ready(c)) Advance(c);
+			// A coroutine that waited on a nested one goes on in the frame the nested one ends.
+			for (bool progressed = true; progressed;)
+			{
+				progressed = false;
+				foreach (var c in coroutines.ToList())
+					if (!c.done && Ready(c)) { Advance(c); progressed = true; }
+			}
 			coroutines.RemoveAll(c => c.done);
 
 			foreach (var r in invokes.ToList())
@@ -327,9 +333,9 @@ namespace UnityEngine
 			if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { c.Stop(); return false; }
 			switch (c.waitFor)
 			{
-				case WaitForSeconds _: return Time.time >= c.resumeAt;
+				case WaitForSeconds _: return Time.time >= c.resumeAt && c.yieldFrame < frameCount;
 				case Coroutine inner: return inner.done;
-				case AsyncOperation op: return op.isDone;
+				case AsyncOperation op: return op.isDone && c.yieldFrame < frameCount;
 				default: return c.yieldFrame < frameCount;
 			}
 		}
