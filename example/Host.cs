@@ -136,7 +136,7 @@ public static class Host
         return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name;
     }
 
-    /// <summary>A GameObject by its name or path; "name#n" takes the n-th match, otherwise the first active one.</summary>
+    /// <summary>A GameObject by its name or path, active ones first; "name#n" takes the n-th of them.</summary>
     public static GameObject Find(string name)
     {
         int index = 0;
@@ -144,9 +144,9 @@ public static class Host
         if (hash > 0 && int.TryParse(name.Substring(hash + 1), out index))
             name = name.Substring(0, hash);
         var matches = Hierarchy().Where(g => g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name)).ToList();
-        if (index > 0)
-            return index <= matches.Count ? matches[index - 1] : null;
-        return matches.FirstOrDefault(g => g.activeInHierarchy) ?? matches.FirstOrDefault();
+        if (matches.Any(g => g.activeInHierarchy))
+            matches = matches.Where(g => g.activeInHierarchy).ToList();
+        return index <= 0 ? matches.FirstOrDefault() : index <= matches.Count ? matches[index - 1] : null;
     }
 
     static T Find<T>(string name) where T : Behaviour

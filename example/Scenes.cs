@@ -111,6 +111,11 @@ public static partial class Scenes
 
         var shop = Build.Script<ShopManager>(menu);
         Build.Text("ShopManager.title", shop.containerMenu.transform, "SHOP");
+        var rewardMessage = Build.Script<RewardMessage>(Build.Obj("RewardMessage", root.transform));
+        var freeGold = (ItemShopInformation)Build.Component(typeof(ItemShopInformation), "ShopManager.freeGold", shop.containerMenu.transform);
+        freeGold.amount = 100;
+        Label(freeGold.btn, "FREE GOLD");
+        freeGold.btn.onClick.AddListener(() => rewardMessage.Btn_Show(freeGold.amount));
 
         var resources = Build.Add<ResourcesManager>(menu);
         resources.background = Build.Obj("ResourcesManager.background", menu.transform);
@@ -130,7 +135,6 @@ public static partial class Scenes
         }
         Build.Fill(checkIn, "CheckInRewardManager", checkInObject.transform);
 
-        Build.Script<RewardMessage>(Build.Obj("RewardMessage", root.transform));
         var rate = Build.Script<RateOnStore>(Build.Obj("RateOnStore", root.transform));
         Build.Text("RateOnStore.text", rate.containerMenu.transform, "Enjoying TD Awaken? Rate us!");
         var logIn = Build.Script<LogInRegister>(Build.Obj("LogInRegister", root.transform));
@@ -233,6 +237,13 @@ public static partial class Scenes
         Build.Button("Tools.btnShow", root, tools.Show);
     }
 
+    // A step's buttons show and hide with it.
+    static void Inside(Tutorial.Step_SkipNext step)
+    {
+        step.btnNext.transform.SetParent(step.gameObject.transform, false);
+        step.btnSkip.transform.SetParent(step.gameObject.transform, false);
+    }
+
     static Tools.OnTabClick Tab(string name, Transform parent, string label)
     {
         Button button = Build.Button(name, parent);
@@ -267,12 +278,14 @@ public static partial class Scenes
         }
         Build.Fill(tutorial, "TutorialHome", go.transform);
         Build.Text("TutorialHome.step_Welcome.text", steps.step_Welcome.gameObject.transform, "Welcome to TD Awaken!");
+        Inside(steps.step_Welcome);
         foreach (var page in pages)
         {
             string prefix = "TutorialHome." + page.step.GetType().Name;
             Tutorial.Step_SkipNext message = page.step.Message[0];
             Build.Fill(message, prefix + ".Message", page.step.mainContainerMessage.transform);
             Build.Text(prefix + ".Message.text", message.gameObject.transform, page.text);
+            Inside(message);
             foreach (Tutorial.BtnGroupAnim hint in new[] { page.step.btnOptionMenu, page.step.btnBack })
                 hint.btn.transform.SetParent(hint.anim.transform, false);
         }

@@ -33,6 +33,21 @@ public static class Game
         return (server, "http://127.0.0.1:" + port + "/tdawaken/");
     }
 
+    /// <summary>
+    /// With the server stand-in: a first start that ends the home tutorial and lets edit change the save data,
+    /// then the start the test looks at.
+    /// </summary>
+    public static GameServer StartHome(string dataFolder, System.Action<ItemDatabase> edit = null)
+    {
+        var (server, url) = StartServer(dataFolder);
+        Start(dataFolder, url);
+        Host.Run("click TutorialHome.managerTutorialHome.step_Welcome.btnSkip");
+        edit?.Invoke(LoadData.instance.itemDB);
+        LoadData.instance.Save();
+        Start(dataFolder, url);
+        return server;
+    }
+
     /// <summary>Starts from Intro; with no server given, the address points at a closed loopback port.</summary>
     public static void Start(string dataFolder, string server = "http://127.0.0.1:9/tdawaken/")
     {
