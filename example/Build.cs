@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 public static class Build
 {
     // Fields whose GameObject holds the rest of the generated fields of the same object (so they hide with it).
-    static readonly string[] holders = { "containerMenu", "container", "containerLogIn", "containerInsufficient", "containerInformationLevelUp", "SubMenu_Upgrade" };
+    static readonly string[] holders = { "containerMenu", "container", "containerLogIn", "containerInsufficient", "containerInformationLevelUp", "SubMenu_Upgrade", "mainContainer" };
 
     public static GameObject Obj(string name, Transform parent = null)
     {
@@ -137,6 +137,18 @@ public static class Build
         if (type.Assembly != typeof(Object).Assembly)
             Fill(component, name, go.transform);
         return component;
+    }
+
+    /// <summary>Moves the objects that fields of target hold under parent.</summary>
+    public static void Under(object target, Transform parent)
+    {
+        foreach (FieldInfo f in Fields(target.GetType()))
+        {
+            object value = f.GetValue(target);
+            Transform t = value is GameObject go ? go.transform : value is Component c ? c.transform : null;
+            if (t != null && t != parent)
+                t.SetParent(parent, false);
+        }
     }
 
     /// <summary>Adds a project component to go and fills its fields, named after the component's type.</summary>

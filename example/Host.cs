@@ -139,11 +139,16 @@ public static class Host
     /// <summary>A GameObject by its name or path, active ones first; "name#n" takes the n-th of them.</summary>
     public static GameObject Find(string name)
     {
+        return Find(name, g => true);
+    }
+
+    static GameObject Find(string name, Func<GameObject, bool> kind)
+    {
         int index = 0;
         int hash = name.LastIndexOf('#');
         if (hash > 0 && int.TryParse(name.Substring(hash + 1), out index))
             name = name.Substring(0, hash);
-        var matches = Hierarchy().Where(g => g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name)).ToList();
+        var matches = Hierarchy().Where(g => (g.name == name || PathOf(g) == name || PathOf(g).EndsWith("/" + name)) && kind(g)).ToList();
         if (matches.Any(g => g.activeInHierarchy))
             matches = matches.Where(g => g.activeInHierarchy).ToList();
         return index <= 0 ? matches.FirstOrDefault() : index <= matches.Count ? matches[index - 1] : null;
@@ -151,7 +156,7 @@ public static class Host
 
     static T Find<T>(string name) where T : Behaviour
     {
-        GameObject go = Find(name);
+        GameObject go = Find(name, g => g.GetComponent<T>() != null);
         var component = go != null ? go.GetComponent<T>() : null;
         return component != null && component.isActiveAndEnabled ? component : null;
     }

@@ -13,6 +13,7 @@ public static partial class Scenes
     {
         SceneManager.Register(Type_Scene.Intro.ToString(), Intro);
         SceneManager.Register(Type_Scene.Home.ToString(), Home);
+        RegisterStages();
     }
 
     static T Kept<T>(string name) where T : Component
@@ -31,13 +32,14 @@ public static partial class Scenes
         var loadData = Kept<LoadData>("LoadData");
         var loadDataServ = Kept<LoadDataServ>("LoadDataServ");
         var loadStreamData = Kept<LoadStreamData>("LoadStreamData");
+        var ads = Kept<AdsManager>("AdsManager");
         loadStreamData.itemDBScript = (ItemStreamDatabaseScript)ScriptableObject.CreateInstance(typeof(ItemStreamDatabaseScript));
         JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(Application.streamingAssetsPath, FileName.streamDataFile)), loadStreamData.itemDBScript);
 
         GameObject intro = Build.Root("Intro");
         Build.Add<Intro>(intro);
 
-        foreach (Component kept in new Component[] { app, newScene, audio, loadData, loadDataServ, loadStreamData })
+        foreach (Component kept in new Component[] { app, newScene, audio, loadData, loadDataServ, loadStreamData, ads })
             kept.gameObject.SetActive(true);
         intro.SetActive(true);
     }

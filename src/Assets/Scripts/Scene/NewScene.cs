@@ -37,7 +37,8 @@ public class NewScene : MonoBehaviour
             SceneManager.LoadScene(_sceneUIName, LoadSceneMode.Additive);
         AudioManager.instance.PlayMusic(_typeAudio);
 
-        // The scenes load at the end of this frame; their objects start on the next one.
+        // The scenes load at the end of the next frame at the latest; their objects have started on the frame after.
+        yield return null;
         yield return null;
 
         if (EventLoadScene != null)

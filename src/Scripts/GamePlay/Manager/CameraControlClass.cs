@@ -5,6 +5,9 @@ public class CameraControlClass : MonoBehaviour
 {
     [HideInInspector]
     public bool enable;
+    // A touch that began over a locked area of the UI doesn't move the camera.
+    [HideInInspector]
+    public bool touchOverLockedArea;
 
     public static CameraControlClass instance;
 
@@ -15,5 +18,6 @@ public class CameraControlClass : MonoBehaviour
 
     public void OnEventTriggerPointerDown(BaseEventData _data)
     {
+        touchOverLockedArea = true;
     }
 }

@@ -2,7 +2,11 @@ using UnityEngine;
 
 public class ParticleEmision : MonoBehaviour
 {
+    public ParticleSystem particle;
+
     public void Play()
     {
+        gameObject.SetActive(true);
+        particle.Play();
     }
 }
