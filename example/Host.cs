@@ -24,6 +24,8 @@ public static class Host
         Application.streamingAssetsPath = Path.GetFullPath(Path.Combine(assetsPath, "StreamingAssets"));
         Engine.resourcesPath = Path.GetFullPath(Path.Combine(assetsPath, "Resources"));
         ServerKey.url = serverUrl;
+        // Files the game writes by a relative path (the round-data generator's tables) land in the data folder.
+        Directory.SetCurrentDirectory(Application.persistentDataPath);
         Scenes.Register();
         SceneManager.LoadScene(firstScene);
         Engine.Run(2f);

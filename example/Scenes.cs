@@ -14,6 +14,7 @@ public static partial class Scenes
         SceneManager.Register(Type_Scene.Intro.ToString(), Intro);
         SceneManager.Register(Type_Scene.Home.ToString(), Home);
         RegisterStages();
+        SceneManager.Register("GamePlayGenerator", () => Build.Add<RoundGenerator.GamePlayGenerator>(Build.Obj("GamePlayGenerator")));
     }
 
     static T Kept<T>(string name) where T : Component

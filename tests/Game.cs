@@ -9,7 +9,7 @@ public static class Game
     {
         get
         {
-            string dir = Directory.GetCurrentDirectory();
+            string dir = System.AppContext.BaseDirectory;
             while (!Directory.Exists(Path.Combine(dir, "src", "Assets")))
                 dir = Path.GetDirectoryName(dir);
             return Path.Combine(dir, "src", "Assets");
