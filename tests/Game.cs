@@ -16,6 +16,18 @@ public static class Game
         }
     }
 
+    /// <summary>The text of the active text named name.</summary>
+    public static string Text(string name) { return Host.Show(name).Split(": ", 2)[1]; }
+
+    public static bool Active(string name) { UnityEngine.GameObject go = Host.Find(name); return go != null && go.activeInHierarchy; }
+
+    /// <summary>Steps the game until condition holds or the simulated seconds have passed.</summary>
+    public static void WaitFor(System.Func<bool> condition, float seconds = 200)
+    {
+        for (float t = 0; t < seconds && !condition(); t += 0.5f)
+            UnityEngine.Engine.Run(0.5f);
+    }
+
     public static string NewDataFolder()
     {
         return Directory.CreateTempSubdirectory("tdawaken").FullName;

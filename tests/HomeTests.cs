@@ -5,11 +5,10 @@ using System.Net.Http;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game;
 
 public class HomeTests
 {
-    static string Text(string name) { return Host.Show(name).Split(": ", 2)[1]; }
-    static bool Active(string name) { GameObject go = Host.Find(name); return go != null && go.activeInHierarchy; }
 
     [Fact]
     public void CampaignShowsStarsAndPadlocksPerDifficultyCyclesWorldsAndIgnoresALockedTrack()

@@ -3,11 +3,10 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game;
 
 public class StageTests
 {
-    static string Text(string name) { return Host.Show(name).Split(": ", 2)[1]; }
-    static bool Active(string name) { GameObject go = Host.Find(name); return go != null && go.activeInHierarchy; }
 
     // Home with the game tutorial done (unless asked), then the track started from the campaign page.
     static GameServer Stage(Action<ItemDatabase> edit = null, bool tutorialDone = true)
@@ -29,12 +28,6 @@ public class StageTests
         Host.Run("click " + tile);
         Host.Run("click ShopTowerManager." + tower);
         Host.Run("click ShopTowerManager.btnConfirm");
-    }
-
-    static void WaitFor(Func<bool> condition, float seconds = 120)
-    {
-        for (float t = 0; t < seconds && !condition(); t += 0.5f)
-            Engine.Run(0.5f);
     }
 
     [Fact]

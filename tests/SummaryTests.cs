@@ -5,12 +5,11 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using UnityEngine.SceneManagement;
 using Xunit;
+using static Game;
 
 public class SummaryTests
 {
-    static string Text(string name) { return Host.Show(name).Split(": ", 2)[1]; }
     static int Number(string name) { return int.Parse(Text(name).Split('(')[0]); }
-    static bool Active(string name) { GameObject go = Host.Find(name); return go != null && go.activeInHierarchy; }
 
     static GameServer Home(Action<ItemDatabase> edit = null)
     {
@@ -35,8 +34,7 @@ public class SummaryTests
                 Host.Run("click ShopTowerManager.btnConfirm");
             }
         Host.Run("click TimeManager.btnForward");
-        for (int i = 0; i < 400 && Manager.instance.statusGame == StatusGame.play; i++)
-            Engine.Run(0.5f);
+        WaitFor(() => Manager.instance.statusGame != StatusGame.play);
     }
 
     [Fact]
@@ -127,8 +125,7 @@ public class SummaryTests
             Assert.Equal(new[] { "WorldMap_ID_1_Track_02", "WorldMap_UIMenu" }, SceneManager.loadedScenes);
             Assert.False(Active("GameResumen.btnNext.btn"));
             Host.Run("click TimeManager.btnForward");
-            for (int i = 0; i < 400 && Manager.instance.statusGame == StatusGame.play; i++)
-                Engine.Run(0.5f);
+            WaitFor(() => Manager.instance.statusGame != StatusGame.play);
             int total = Number("GameResumen.scoreManager.scoreStageFailed.TMPro_Total_value");
 
             Host.Run("click GameResumen.btnHome");
@@ -175,7 +172,6 @@ public class SummaryTests
         Host.Run("click GameResumen.btnRetry");
         Host.Run("wait 1");
         Host.Run("click TimeManager.btnForward");
-        for (int i = 0; i < 400 && Manager.instance.statusGame == StatusGame.play; i++)
-            Engine.Run(0.5f);
+        WaitFor(() => Manager.instance.statusGame != StatusGame.play);
     }
 }
