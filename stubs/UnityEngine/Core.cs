@@ -59,7 +59,6 @@ namespace UnityEngine
 		public string tag { get; set; } = "Untagged";
 		public int layer { get; set; }
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -124,7 +123,6 @@ namespace UnityEngine
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
 		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
-		public string tag { get { return gameObject.tag; } }
 		public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
 	}
@@ -305,7 +303,7 @@ namespace UnityEngine
 					b.awoken = true;
 					Send(b, "Awake");
 				}
-				bool live = b.isActiveAndEnabled && b.awoken || b.isActiveAndEnabled && !(b is MonoBehaviour);
+				bool live = b.isActiveAndEnabled && (b.awoken || !(b is MonoBehaviour));
 				if (live == b.live) continue;
 				b.live = live;
 				if (b is MonoBehaviour) Send(b, live ? "OnEnable" : "OnDisable");
