@@ -306,6 +306,7 @@ public static partial class Scenes
         Build.Text("GameResumen.PlayerWins.title", resumen.PlayerWins.transform, "STAGE CLEAR");
         Build.Text("GameResumen.GameOver.title", resumen.GameOver.transform, "STAGE FAILED");
         resumen.btnNext.TMPro_Next.text = "NEXT";
+        resumen.btnNext.TMPro_Next.transform.SetParent(resumen.btnNext.btn.transform, false);
         Build.Text("GameResumen.rewardVideo.text", resumen.rewardVideo.transform, "Watch a video for a reward");
     }
 }
