@@ -14,7 +14,7 @@ public class StartTests
         Assert.Equal(new[] { "Home" }, SceneManager.loadedScenes);
         ItemDatabase db = LoadData.instance.itemDB;
         Assert.Equal(1, db.towerLvData.Single(x => x.towerID == Type_Tower.Sharp_Tower).towerLv);
-        Assert.DoesNotContain(db.towerLvData, x => x.towerID == Type_Tower.SentinelTower);
+        Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, db.towerLvData.Select(x => (int)x.towerID).OrderBy(x => x));
         Assert.Contains(db.resetData, x => x.version == "1.1.0" && x.resetData == Reset_Data.AchievementData);
         Assert.True(File.Exists(Path.Combine(data, "saveData.json")));
         Assert.Contains("TutorialHome.step_Welcome.text: Welcome to TD Awaken!", Host.Show());

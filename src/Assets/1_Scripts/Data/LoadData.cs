@@ -134,7 +134,7 @@ public class LoadData : MonoBehaviour
         {
             xpTowerLv = LoadStreamData.instance.itemDBScript.towerLv.Where(x => (int)x.towerID == i).Sum(x => x.xpRequired);
 
-            if (i != (int)Type_Tower.SentinelTower)
+            if (i != (int)Type_Tower.Base_Core_Tower)
             {
                 if (itemDB.towerLvData.Where(x => (int)x.towerID == i).SingleOrDefault() == null)
                     itemDB.towerLvData.Add(new TowerLvData((Type_Tower)i, 1));

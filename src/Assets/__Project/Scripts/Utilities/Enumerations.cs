@@ -13,8 +13,7 @@ public enum Type_Enemy { Dwarf_Spider, Dwarf_Golem, Base_Core_Enemy, All }
 
 public enum Type_EnemyMove { }
 
-// LoadData leaves the sentinel out of the towers' levels and ScoreManager out of their XP: one marker under two names.
-public enum Type_Tower { Sharp_Tower, Missile_Tower, Plasma_Tower, Sonic_Tower, Laser_Tower, Ice_Tower, SentinelTower, Base_Core_Tower = SentinelTower }
+public enum Type_Tower { Sharp_Tower, Missile_Tower, Plasma_Tower, Sonic_Tower, Laser_Tower, Ice_Tower, Base_Core_Tower }
 
 public enum State_Tower { Waiting, WaitingForNextShoot, Shooting }
 
