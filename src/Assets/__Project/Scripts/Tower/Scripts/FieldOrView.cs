@@ -1,23 +1,6 @@
 using UnityEngine;
 
-// The tower's field of view: the radius and angle it covers, kept in line with its current level.
+// The tower's field of view; Tower_Config requires it on every tower, and nothing reads from it.
 public class FieldOrView : MonoBehaviour
 {
-    [HideInInspector]
-    public float viewRadius;
-    [HideInInspector]
-    public float viewAngle = 360f;
-
-    private Tower tower;
-
-    void Awake()
-    {
-        tower = GetComponent<Tower>();
-    }
-
-    void Update()
-    {
-        if (tower.currentTowerLvUpgrade != null)
-            viewRadius = tower.currentTowerLvUpgrade.range;
-    }
 }
