@@ -63,8 +63,10 @@ public class LoadDataServ : MonoBehaviour
 
 	IEnumerator GetLogIn(string username, string password)
 	{
-		string url = ServerKey.url + "logIn/" + username + "&" + password;
-		UnityWebRequest www = UnityWebRequest.Get(url);
+		WWWForm form = new WWWForm();
+		form.AddField("username", username);
+		form.AddField("password", password);
+		UnityWebRequest www = UnityWebRequest.Post(ServerKey.url + "logIn/", form);
 		yield return www.SendWebRequest();
 		
 		string data = www.downloadHandler.text;

@@ -36,11 +36,14 @@ public class ServerSessionTests
             Host.Run("click LogInRegister.LogIn.btnRegister");
             Assert.Contains("Username is too short", Message("Register", "type LogInRegister.Register.InputField_UserName bob", "click LogInRegister.Register.btnRegister"));
             Assert.Contains("Password is too short", Message("Register", "type LogInRegister.Register.InputField_UserName alice", "type LogInRegister.Register.InputField_Password short", "click LogInRegister.Register.btnRegister"));
-            Assert.Contains("Passwords don't match.", Message("Register", "type LogInRegister.Register.InputField_Password password1", "type LogInRegister.Register.InputField_ConfirmPassword password2", "click LogInRegister.Register.btnRegister"));
-            Assert.Contains("You have successfully registered.", Message("Register", "type LogInRegister.Register.InputField_ConfirmPassword password1", "click LogInRegister.Register.btnRegister"));
+            Assert.Contains("Passwords don't match.", Message("Register", "type LogInRegister.Register.InputField_Password pass#word1", "type LogInRegister.Register.InputField_ConfirmPassword password2", "click LogInRegister.Register.btnRegister"));
+            Assert.Contains("You have successfully registered.", Message("Register", "type LogInRegister.Register.InputField_ConfirmPassword pass#word1", "click LogInRegister.Register.btnRegister"));
             Host.Run("wait 2");
             Assert.True(LoadDataServ.instance.loggedIn);
             Assert.Equal(("alice", "ROLE_USER"), (LoadDataServ.instance.itemDB.user.username, LoadDataServ.instance.itemDB.user.role));
+            // The next start logs in with the kept credentials.
+            Game.Start(data, url);
+            Assert.True(LoadDataServ.instance.loggedIn);
 
             // A second player (a new data folder) meets the taken name and a wrong password.
             Game.Start(Game.NewDataFolder(), url);
@@ -52,7 +55,7 @@ public class ServerSessionTests
             Host.Run("click LogInRegister.Register.btnLogin");
             Assert.Contains("Invalid username or password.", Message("LogIn", "type LogInRegister.LogIn.InputField_UserName alice", "type LogInRegister.LogIn.InputField_Password wrong", "click LogInRegister.LogIn.btnLogin"));
             server.Stop();
-            Assert.Contains("Server isn't responding.", Message("LogIn", "type LogInRegister.LogIn.InputField_Password password1", "click LogInRegister.LogIn.btnLogin"));
+            Assert.Contains("Server isn't responding.", Message("LogIn", "type LogInRegister.LogIn.InputField_Password pass#word1", "click LogInRegister.LogIn.btnLogin"));
         }
         finally { server.Stop(); }
     }

@@ -128,7 +128,7 @@ public class GameServer
         switch (request.HttpMethod + " " + route)
         {
             case "GET createGuestUser": return CreateGuestUser();
-            case "GET logIn": return LogIn(args[0], args.Length > 1 ? args[1] : string.Empty);
+            case "POST logIn": return LogIn(form["username"], form["password"]);
             case "POST register": return Register(int.Parse(form["playerID"]), form["username"].Trim(), form["password"].Trim());
             case "POST rankingData":
                 data.scores.Add(new Score
