@@ -39,10 +39,15 @@ public class StageTests
             Assert.Equal(new[] { "WorldMap_ID_1_Track_01", "WorldMap_UIMenu" }, SceneManager.loadedScenes);
             Assert.Equal("GET READY", Text("Manager.timeAnimation.textStartGame"));
             Assert.Equal(("450", "10", "Round 1/3"), (Text("Manager.TMPro_Gold"), Text("Manager.TMPro_Lives"), Text("Manager.TMPro_Round")));
+            // Path 1 ends beside path 0's end, still inside the base.
+            Transform end = Waypoints.groundPoints[1].Last();
+            end.position += new Vector3(0.5f, 0, 0);
             Host.Run("click TimeManager.btnForward");
             WaitFor(() => Manager.instance._currentRound == 2);
             Assert.Equal(("525", "7"), (Text("Manager.TMPro_Gold"), Text("Manager.TMPro_Lives")));
             Assert.Equal(1, AnimationPath.instance.newPathIDActive);
+            WaitFor(() => UnityEngine.Object.FindObjectsOfType(typeof(GroundEnemy)).Length > 0);
+            Assert.All(UnityEngine.Object.FindObjectsOfType(typeof(GroundEnemy)).Cast<GroundEnemy>(), e => Assert.Equal(end.position, e.GetComponent<UnityEngine.AI.NavMeshAgent>().destination));
             WaitFor(() => Manager.instance.statusGame != StatusGame.play);
             Assert.Equal(StatusGame.GameOver, Manager.instance.statusGame);
             Assert.Equal("0", Text("Manager.TMPro_Lives"));

@@ -64,6 +64,8 @@ public class SummaryTests
             Assert.Equal(400, db.resourcesUsedDetail.countResourcesUsed);
             Assert.Equal(40 + total / 100, db.towerLvData.Single(t => t.towerID == Type_Tower.Sharp_Tower).xp);
 
+            // A second map with the same track and difficulty leaves Next on this map's next track.
+            LoadStreamData.instance.itemDBScript.levelProgressionInfo.Add(new LevelProgressionInfo { id = 20, mapID = (Map_ID)1, typeStage = Type_Stage.WorldMap_ID_1_Track_01, difficulty = Difficulty.Easy, stageID = 1 });
             Host.Run("click GameResumen.btnRetry");
             Host.Run("wait 1");
             int gold = db.resourcesData.gold;

@@ -80,8 +80,8 @@ public class ManagerLoadDataUsedInGame : MonoBehaviour
 	public bool GetNextTrackID(Difficulty _difficulty, Type_Stage _typeStage, out GameConfig _gameConfig)
 	{
 		//Obtenemos el id de la misión actual
-		int _actualMapID = levelProgressionInfo.Where(x => x.difficulty == _difficulty && x.typeStage == _typeStage).SingleOrDefault().id;
-		int _nextMapID = _actualMapID + 1;
+		int? _actualMapID = levelProgressionInfo.Where(x => x.mapID == gameConfig.mapID && x.difficulty == _difficulty && x.typeStage == _typeStage).Select(x => (int?)x.id).SingleOrDefault();
+		int? _nextMapID = _actualMapID + 1;
 		_gameConfig = new GameConfig();
 		GameConfig _tmpGameConfig = new GameConfig();
 		if (levelProgressionInfo.Where(x => x.id == _nextMapID).ToList().Count > 0)

@@ -39,6 +39,7 @@ public class GroundEnemy : MoveEnemy
         navAgent.speed = _speed;
         navAgent.angularSpeed = _turnSpeed;
         pathID = _pathID;
+        target = Waypoints.groundPoints[pathID][Waypoints.groundPoints[pathID].Count - 1];
         EnemyReachPortal = false;
         IsEnemyFreeze = false;
         anim.SetBool("Walk",true);
