@@ -38,8 +38,8 @@ public class LoadDataServ : MonoBehaviour
 
 	IEnumerator LogIn()
 	{
-		string username = PlayerPrefs.GetString("Username", string.Empty);
-		string password = PlayerPrefs.GetString("Password", string.Empty);
+		string username = PlayerPrefs.GetString(PlayerPrefsKey.username, string.Empty);
+		string password = PlayerPrefs.GetString(PlayerPrefsKey.password, string.Empty);
 		if(username.Trim() == string.Empty && password.Trim() == string.Empty)
 		{
 			yield return StartCoroutine(CreateUser());
@@ -56,8 +56,8 @@ public class LoadDataServ : MonoBehaviour
 
 		if (itemDB.user.playerID != -1)
 		{
-			PlayerPrefs.SetString("Username", itemDB.user.username);
-			PlayerPrefs.SetString("Password", itemDB.user.password);
+			PlayerPrefs.SetString(PlayerPrefsKey.username, itemDB.user.username);
+			PlayerPrefs.SetString(PlayerPrefsKey.password, itemDB.user.password);
 		}
 	}
 

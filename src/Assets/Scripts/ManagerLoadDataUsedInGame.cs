@@ -176,9 +176,9 @@ public class ManagerLoadDataUsedInGame : MonoBehaviour
 
 	void UpdateMapInfo()
 	{
-		float _percentage_MoreLandMines = infoSkillLv.Where(x => x.typeSkill == Type_Skill.Inc_Number_Lives).Select(x => x.value).SingleOrDefault();
-		_percentage_MoreLandMines = (_percentage_MoreLandMines / 100) + 1;
-		infomapInfo.lives = (int)Mathf.Round(infomapInfo.lives * _percentage_MoreLandMines);
+		float _percentage_IncreaseLives = infoSkillLv.Where(x => x.typeSkill == Type_Skill.Inc_Number_Lives).Select(x => x.value).SingleOrDefault();
+		_percentage_IncreaseLives = (_percentage_IncreaseLives / 100) + 1;
+		infomapInfo.lives = (int)Mathf.Round(infomapInfo.lives * _percentage_IncreaseLives);
 	}
 
 	void UpdateResourcesWinPerRound()
@@ -208,9 +208,9 @@ public class ManagerLoadDataUsedInGame : MonoBehaviour
 
 	void GetSkillsInfo()
 	{
-		for (int _loopTowersInfo = 0; _loopTowersInfo < skillInfo.Select(x => x.typeSkill).Distinct().Count(); _loopTowersInfo++)
+		for (int _loopSkillsInfo = 0; _loopSkillsInfo < skillInfo.Select(x => x.typeSkill).Distinct().Count(); _loopSkillsInfo++)
 		{
-			Type_Skill _skillID = (Type_Skill)_loopTowersInfo;
+			Type_Skill _skillID = (Type_Skill)_loopSkillsInfo;
 
 			int _lvSkillSaved = loadData.skillData.Where(x => x.skillID == _skillID).Select(x => x.skillLv).SingleOrDefault();
 

@@ -24,7 +24,7 @@ public class LoadData : MonoBehaviour
     public void LoadInformation()
     {
         itemDB = new ItemDatabase();
-        ItemDatabase auxItemDB = JsonEasySerializer.Load<ItemDatabase>("saveData.json", Path_Mode.PersistentPath);
+        ItemDatabase auxItemDB = JsonEasySerializer.Load<ItemDatabase>(FileName.saveDataFile, Path_Mode.PersistentPath);
         if (auxItemDB != null)
             itemDB = auxItemDB;
 
@@ -87,7 +87,7 @@ public class LoadData : MonoBehaviour
     public void CheckResetInfo()
     {
         List<ResetInfo> listResetInfo = new List<ResetInfo>();
-        listResetInfo = LoadStreamData.instance.itemDBScript.resetInfo.Where(x => x.version == "1.1.0").ToList();
+        listResetInfo = LoadStreamData.instance.itemDBScript.resetInfo.Where(x => x.version == BuildSettings.bundleVersion).ToList();
         if(listResetInfo.Count > 0)
         {
             listResetInfo.ForEach(_resetInfo =>
@@ -273,11 +273,11 @@ public class LoadData : MonoBehaviour
 
     public void Save()
     {
-        JsonEasySerializer.Save(itemDB, "saveData.json", Path_Mode.PersistentPath);
+        JsonEasySerializer.Save(itemDB, FileName.saveDataFile, Path_Mode.PersistentPath);
     }
 
     public void Delete()
     {
-        JsonEasySerializer.DeleteFile("saveData.json", Path_Mode.PersistentPath);
+        JsonEasySerializer.DeleteFile(FileName.saveDataFile, Path_Mode.PersistentPath);
     }
 }

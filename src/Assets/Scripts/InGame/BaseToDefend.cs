@@ -4,12 +4,12 @@ public class BaseToDefend : MonoBehaviour
 {
     void OnTriggerEnter(Collider other)
     {
-        MoveEnemy me = other.GetComponent<MoveEnemy>();
-        if (me != null)
+        MoveEnemy moveEnemy = other.GetComponent<MoveEnemy>();
+        if (moveEnemy != null)
         {
-            if (!me.EnemyReachPortal)
+            if (!moveEnemy.EnemyReachPortal)
             {
-                me.OnEnemyReachPortal();
+                moveEnemy.OnEnemyReachPortal();
             }
         }
     }

@@ -152,7 +152,7 @@ public class TimeManager : MonoBehaviour {
 
 	public void Btn_Restart_Yes ()
 	{
-		Time.timeScale = 1;
+		Time.timeScale = defaultTimeScale;
 		NewScene.instance.LoadMultipleScene (ApplicationController.instance.gameConfig.typeStage.ToString(), Type_Stage.WorldMap_UIMenu.ToString(), Type_Audio.WorldMap_ID_1, false);
 	}
 
@@ -206,7 +206,7 @@ public class TimeManager : MonoBehaviour {
 
 	private void RestoreTime ()
 	{
-		Time.timeScale = 1;
+		Time.timeScale = defaultTimeScale;
 	}
 
 

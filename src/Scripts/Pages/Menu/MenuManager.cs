@@ -37,7 +37,7 @@ public class MenuManager : MonoBehaviour {
     }
 
     public void OnClick_btnCampaing() {
-        Analytics.CustomEvent("OnClick_Btn_Campaing");
+        Analytics.CustomEvent(AnalyticEventKey.OnClick_Btn_Campaing);
         CampaingManager.instance.Show();
 
     }
@@ -47,12 +47,12 @@ public class MenuManager : MonoBehaviour {
     }
 
     public void OnClick_btnAchivements() {
-        Analytics.CustomEvent("OnClick_Btn_Achievements");
+        Analytics.CustomEvent(AnalyticEventKey.OnClick_Btn_Achievements);
         AchievementsManager.instance.Show();
     }
 
     public void OnClick_btnSkills() {
-        Analytics.CustomEvent("OnClick_Btn_Skills");
+        Analytics.CustomEvent(AnalyticEventKey.OnClick_Btn_Skills);
         SkillsManager.instance.Show();
     }
 
@@ -61,7 +61,7 @@ public class MenuManager : MonoBehaviour {
     }
 
     public void OnClick_btnUpgradeTowers() {
-        Analytics.CustomEvent("OnClick_Btn_UpgradeTowers");
+        Analytics.CustomEvent(AnalyticEventKey.OnClick_Btn_UpgradeTowers);
         UpgradeTowerManager.instance.Show();
     }
 

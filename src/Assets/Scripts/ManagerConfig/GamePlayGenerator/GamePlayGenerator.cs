@@ -46,12 +46,12 @@ namespace RoundGenerator
 
         private void LoadInformation()
         {
-            itemDBGroup = JsonEasySerializer.Load<ItemDBGroup>("streamGamePlayGeneratorDataGroup.json", Path_Mode.StreamingAssets);
+            itemDBGroup = JsonEasySerializer.Load<ItemDBGroup>(FileName.streamGamePlayGeneratorDataGroupFile, Path_Mode.StreamingAssets);
 
             trackHealthInfo = itemDBGroup.trackHealthInfo;
             waveConfig = itemDBGroup.waveConfig;
 
-            var db = JsonEasySerializer.Load<ItemStreamDatabase>("streamData.json", Path_Mode.StreamingAssets);
+            var db = JsonEasySerializer.Load<ItemStreamDatabase>(FileName.streamDataFile, Path_Mode.StreamingAssets);
 
             levelProgressionInfo = db.levelProgressionInfo;
             enemyLvInfo = db.enemyLvInfo;
@@ -973,20 +973,20 @@ namespace RoundGenerator
         private void CreateFileText(string msg, string filename = "GamePlayGenerator")
         {
             // Create File
-            string header = ".txt";
+            string extension = ".txt";
 
             string folder = @"C:\Users\NorvoLia\Desktop\GamePlay\";
 
             string InfoHeader = string.Empty;
 
-            if (System.IO.File.Exists(folder + filename + header))
+            if (System.IO.File.Exists(folder + filename + extension))
             {
-                System.IO.File.AppendAllText(folder + filename + header, InfoHeader);
-                System.IO.File.AppendAllText(folder + filename + header, msg);
+                System.IO.File.AppendAllText(folder + filename + extension, InfoHeader);
+                System.IO.File.AppendAllText(folder + filename + extension, msg);
             }
             else
             {
-                System.IO.File.WriteAllText(folder + filename + header, msg);
+                System.IO.File.WriteAllText(folder + filename + extension, msg);
             }
         }
     }

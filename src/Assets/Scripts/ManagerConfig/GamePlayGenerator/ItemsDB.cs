@@ -424,12 +424,12 @@ namespace RoundGenerator
             this.totalHealth = _totalHealth;
         }
 
-        public bool SequenceEqual(EnemyDetail b2)
+        public bool SequenceEqual(EnemyDetail other)
         {
-            if (b2 == null) return false;
+            if (other == null) return false;
 
-            if (this.enemyID == b2.enemyID && this.enemyLv == b2.enemyLv && this.healthLv == b2.healthLv && this.defenseLv == b2.defenseLv
-                && this.totalHealth == b2.totalHealth)
+            if (this.enemyID == other.enemyID && this.enemyLv == other.enemyLv && this.healthLv == other.healthLv && this.defenseLv == other.defenseLv
+                && this.totalHealth == other.totalHealth)
                 return true;
 
             return false;

@@ -98,9 +98,9 @@ public class AchievementsManager : SimpleMenuPage<AchievementsManager>
     {
         base.Awake();
 
-        spriteGoldID = "<sprite=3>";
-        spriteGemID = "<sprite=1>";
-        spriteRubyID = "<sprite=0>";
+        spriteGoldID = SpriteKey.gold;
+        spriteGemID = SpriteKey.gem;
+        spriteRubyID = SpriteKey.ruby;
 
         scrollView_Resources.SetUp(typeAchievements_Resources);
         scrollView_Enemies.SetUp(typeAchievements_Enemies);

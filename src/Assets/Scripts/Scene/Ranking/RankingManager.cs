@@ -209,9 +209,9 @@ public class RankingManager : SimpleMenuPage<RankingManager>
     {
         base.Awake();
 
-        spriteGoldID = "<sprite=3>";
-        spriteGemID = "<sprite=1>";
-        spriteRubyID = "<sprite=0>";
+        spriteGoldID = SpriteKey.gold;
+        spriteGemID = SpriteKey.gem;
+        spriteRubyID = SpriteKey.ruby;
 
         logIn.SetUp();
     }

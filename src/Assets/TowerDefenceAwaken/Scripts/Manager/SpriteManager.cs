@@ -4,19 +4,19 @@ public class SpriteManager : MonoBehaviour {
 
 	public static SpriteManager instance;
 
-	SearchSpriteSheet spritSheet = new SearchSpriteSheet ();
+	SearchSpriteSheet spriteSheet = new SearchSpriteSheet ();
 
 	void Awake () {
 		instance = this;
-		spritSheet.AddSheet ("Texture/UI/HUD/Skills");
-		spritSheet.AddSheet ("Texture/UI/HUD/Stages");
-		spritSheet.AddSheet ("Texture/UI/HUD/Stages_01");
-		spritSheet.AddSheet ("Texture/UI/HUD/Stages_02");
-		spritSheet.AddSheet ("Texture/UI/HUD/Stages_03");
-		spritSheet.AddSheet ("Texture/UI/HUD/Resources");
+		spriteSheet.AddSheet ("Texture/UI/HUD/Skills");
+		spriteSheet.AddSheet ("Texture/UI/HUD/Stages");
+		spriteSheet.AddSheet ("Texture/UI/HUD/Stages_01");
+		spriteSheet.AddSheet ("Texture/UI/HUD/Stages_02");
+		spriteSheet.AddSheet ("Texture/UI/HUD/Stages_03");
+		spriteSheet.AddSheet ("Texture/UI/HUD/Resources");
 	}
 
 	public Sprite GetSpriteByName (string name) {
-		return spritSheet.GetSpriteByName (name);
+		return spriteSheet.GetSpriteByName (name);
 	}
 }

@@ -61,20 +61,20 @@ public class Tools : SimpleMenuPage <Tools> {
 	{
 		if (_ITools != null) 
 		{
-			foreach (ITools ITools in listTools) 
+			foreach (ITools tools in listTools) 
 			{
-				if (ITools.containerMenu.Equals (_ITools.containerMenu)) {
-					ITools.Enable ();
+				if (tools.containerMenu.Equals (_ITools.containerMenu)) {
+					tools.Enable ();
 				} else {
-					ITools.Disable ();
+					tools.Disable ();
 				}
 			}
 		}
 		else
 		{
-			foreach (ITools ITools in listTools) 
+			foreach (ITools tools in listTools) 
 			{
-				ITools.Disable ();
+				tools.Disable ();
 			}
 		}
 	}
@@ -95,8 +95,8 @@ public class Tools : SimpleMenuPage <Tools> {
 
 		public override void SetUp () 
 		{
-			TMPro_GameID.text = PlayerPrefs.GetString ("Username", string.Empty);
-			TMPro_Version.text = "1.1.0";
+			TMPro_GameID.text = PlayerPrefs.GetString (PlayerPrefsKey.username, string.Empty);
+			TMPro_Version.text = BuildSettings.bundleVersion;
 			tab.SetUp ();
 			AddListeners ();
 			Disable ();
@@ -127,7 +127,7 @@ public class Tools : SimpleMenuPage <Tools> {
 		}
 
 		void Save () {
-			PlayerPrefs.SetString ("Username", TMPro_GameID.text);
+			PlayerPrefs.SetString (PlayerPrefsKey.username, TMPro_GameID.text);
 		}
 
 		void Btn_DeleteSavedData () {
@@ -136,8 +136,8 @@ public class Tools : SimpleMenuPage <Tools> {
 
         void Btn_LogOut () 
         {
-            PlayerPrefs.SetString ("Username", string.Empty);
-            PlayerPrefs.SetString ("Password", string.Empty);
+            PlayerPrefs.SetString (PlayerPrefsKey.username, string.Empty);
+            PlayerPrefs.SetString (PlayerPrefsKey.password, string.Empty);
             NewScene.instance.LoadScene(Type_Scene.Intro.ToString(), Type_Audio.None, false);
         }
 
@@ -239,7 +239,7 @@ public class Tools : SimpleMenuPage <Tools> {
 		bool IsToggleCheck;
 
 		public void SetUp () {
-			playerPrefsKey = type_AudioSource == Type_AudioSource.Sound ? "volumeSound" : "volumeMusic";
+			playerPrefsKey = type_AudioSource == Type_AudioSource.Sound ? PlayerPrefsKey.volumeSound : PlayerPrefsKey.volumeMusic;
 		}
 	}
 

@@ -14,13 +14,13 @@ public class Url : MonoBehaviour
 	}
 
 	void UrlWebsiteElrinexGames () {
-		Analytics.CustomEvent ("OnClick_Btn_Website");
+		Analytics.CustomEvent (AnalyticEventKey.OnClick_Btn_Website);
 		string URL = "http://www.studio.example";
 		Application.OpenURL(URL);
 	}
 
 	void UrlFacebookElrinexGames () {
-		Analytics.CustomEvent ("OnClick_Btn_Facebook");
+		Analytics.CustomEvent (AnalyticEventKey.OnClick_Btn_Facebook);
 		Application.OpenURL("https://www.facebook.com/StudioPage/");
 	}
 }

@@ -70,15 +70,15 @@ public class Shoot : MonoBehaviour
         {
             initialCollisions = Physics.OverlapSphere(transform.position, range, collisionMask);
             nearestEnemy = null;
-            float maxDistance = Mathf.Infinity;
+            float minDistance = Mathf.Infinity;
             float auxDistance = 0;
             targets.Clear();
             foreach (var col in initialCollisions)
             {
                 auxDistance = Vector3.Distance(new Vector3(col.transform.position.x, 0, col.transform.position.z), myTransformYZero);
-                if (maxDistance > auxDistance)
+                if (minDistance > auxDistance)
                 {
-                    maxDistance = auxDistance;
+                    minDistance = auxDistance;
                     nearestEnemy = col.gameObject;
                 }
             }

@@ -56,9 +56,9 @@ public class LogInRegister : SimpleMenuPage<LogInRegister>
             SetText(responseCode);
             if (responseCode == "200")
             {
-                PlayerPrefs.SetString("Username", username);
-                PlayerPrefs.SetString("Password", password);
-                PlayerPrefs.SetInt("Register", 1);
+                PlayerPrefs.SetString(PlayerPrefsKey.username, username);
+                PlayerPrefs.SetString(PlayerPrefsKey.password, password);
+                PlayerPrefs.SetInt(PlayerPrefsKey.register, 1);
                 Singleton<LogInRegister>.instance.SuccessfulLogin();
             }
             sendingRequestHttp = false;
@@ -101,7 +101,7 @@ public class LogInRegister : SimpleMenuPage<LogInRegister>
                 TMPro_Message.text = ResponseRequestHttp.ServerIsntResponding.GetMessage();
                 TMPro_Message.color = Singleton<LogInRegister>.instance.colorErrorMessage;
             }
-            AnalyticsClass.Event_Serv("Login", TMPro_Message.text);
+            AnalyticsClass.Event_Serv(AnalyticEventKey.EventName_Login, TMPro_Message.text);
         }
         void SetText(string msg, Color color)
         {
@@ -173,9 +173,9 @@ public class LogInRegister : SimpleMenuPage<LogInRegister>
             SetText(responseCode);
             if(responseCode == "200")
             {
-                PlayerPrefs.SetString("Username", InputField_UserName.text.Trim());
-                PlayerPrefs.SetString("Password", InputField_Password.text.Trim());
-                PlayerPrefs.SetInt("Register", 1);
+                PlayerPrefs.SetString(PlayerPrefsKey.username, InputField_UserName.text.Trim());
+                PlayerPrefs.SetString(PlayerPrefsKey.password, InputField_Password.text.Trim());
+                PlayerPrefs.SetInt(PlayerPrefsKey.register, 1);
                 yield return new WaitForSeconds(1.5f);
                 Singleton<LogInRegister>.instance.StartCoroutine(Singleton<LogInRegister>.instance.LogIn.RequestLogIn(InputField_UserName.text.Trim(), InputField_Password.text.Trim()));
             }
@@ -222,7 +222,7 @@ public class LogInRegister : SimpleMenuPage<LogInRegister>
                 TMPro_Message.text = ResponseRequestHttp.ServerIsntResponding.GetMessage();
                 TMPro_Message.color = Singleton<LogInRegister>.instance.colorErrorMessage;
             }
-            AnalyticsClass.Event_Serv("Register", TMPro_Message.text);
+            AnalyticsClass.Event_Serv(AnalyticEventKey.EventName_Register, TMPro_Message.text);
         }
         void SetText(string msg, Color color)
         {

@@ -40,7 +40,7 @@ public class LoadCampaingRating : MonoBehaviour {
         int rating = 0;
         Difficulty _difficulty = ApplicationController.instance.gameConfig.difficulty;
 
-        Type_Stage _enableStage = GetUltimateMapEnabled();
+        Type_Stage _enableStage = GetLastMapEnabled();
         if (_enableStage != Type_Stage.NA) {
             campaingManager.listStages.ForEach(x => {
                 rating = ratingData.Where(_rating => _rating.typeStage == x.typeStage
@@ -89,7 +89,7 @@ public class LoadCampaingRating : MonoBehaviour {
         }
     }
 
-    Type_Stage GetUltimateMapEnabled() {
+    Type_Stage GetLastMapEnabled() {
         if (ratingData.Count > 0) {
             int value = Mathf.Clamp((int)ApplicationController.instance.gameConfig.difficulty - 1, 0, 2);
             Difficulty _difficulty = (Difficulty)value;

@@ -44,9 +44,9 @@ public class MessagesManager : SimpleMenuPage<MessagesManager> {
 
     public override void Awake(){
         base.Awake();
-        spriteGoldID = "<sprite=3>";
-        spriteGemID = "<sprite=1>";
-        spriteRubyID = "<sprite=0>";
+        spriteGoldID = SpriteKey.gold;
+        spriteGemID = SpriteKey.gem;
+        spriteRubyID = SpriteKey.ruby;
         Notification.SetActive(false);
         scrollView_Message.SetUp();
     }

@@ -8,7 +8,7 @@ public class PoolManagerEnemies : MonoBehaviour
     private Dictionary<Type_Enemy, Queue<ObjectInstance>> poolDictionary = new Dictionary<Type_Enemy, Queue<ObjectInstance>>();
     private int numEnemiesActive;
     private int[] listNumPrefabByEnemyID;
-    private GameObject holderEnemis;
+    private GameObject holderEnemies;
     private Type_EnemyMove enemyMove;
     private GameObject currentPrefab;
     #endregion
@@ -17,8 +17,8 @@ public class PoolManagerEnemies : MonoBehaviour
     void Start()
     {
         instance = this;
-        holderEnemis = new GameObject("holderEnemies");
-        holderEnemis.transform.parent = GameObject.FindGameObjectWithTag("Map").transform;
+        holderEnemies = new GameObject("holderEnemies");
+        holderEnemies.transform.parent = GameObject.FindGameObjectWithTag(TagKey.Map).transform;
         GetMaxNumOfEnemiesPerRound();
         CreatePool();
     }
@@ -55,7 +55,7 @@ public class PoolManagerEnemies : MonoBehaviour
                 GetEnemyById(poolKey);
                 for (int i = 0; i < listNumPrefabByEnemyID[k]; i++)
                 {
-                    ObjectInstance newObject = new ObjectInstance(Instantiate(currentPrefab, holderEnemis.transform));
+                    ObjectInstance newObject = new ObjectInstance(Instantiate(currentPrefab, holderEnemies.transform));
                     poolDictionary[poolKey].Enqueue(newObject);
                 }
             }

@@ -8,7 +8,7 @@ public class Shoot_Ice : Shoot
     public ParticleSystem circle;
 
     private float rangeMultiplier = 2f;
-    private int maxEnemFreeeze = 5;
+    private int maxEnemiesFreeze = 5;
 
     private void Awake()
     {
@@ -37,7 +37,7 @@ public class Shoot_Ice : Shoot
         int counter = 0;
         foreach (var col in targets.List())
         {
-            if (col != null && !col.GetComponent<FrezzeEnemy>()._anim && counter < maxEnemFreeeze)
+            if (col != null && !col.GetComponent<FrezzeEnemy>()._anim && counter < maxEnemiesFreeze)
             {
                 counter++;
                 col.GetComponent<FrezzeEnemy>().FreezeEnemy();
