@@ -8,7 +8,7 @@ using TMPro;
 
 public class UpgradeTowerManager : SimpleMenuPage<UpgradeTowerManager>
 {
-    SearchSpriteSheet spritSheet = new SearchSpriteSheet();
+    SearchSpriteSheet spriteSheet = new SearchSpriteSheet();
 
     [Header("TowerInformation")]
     public TowerInformation towerInformation;
@@ -302,7 +302,7 @@ public class UpgradeTowerManager : SimpleMenuPage<UpgradeTowerManager>
         informationLevelUp.SetUp();
         insufficientResources.SetUp();
 
-        spritSheet.AddSheet("Texture/UI/HUD/UI_04");
+        spriteSheet.AddSheet("Texture/UI/HUD/UI_04");
 
 
         LoadTowerData();
@@ -357,7 +357,7 @@ public class UpgradeTowerManager : SimpleMenuPage<UpgradeTowerManager>
                 string str_NameTower = towerLvTower.towerID.ToString().Replace("_", " ");
                 _item.TMPro_Name.text = str_NameTower;
                 _item.TMPro_TowerInformation.text = towerLvTower.description;
-                _item.Img_Tower.sprite = spritSheet.GetSpriteByName(str_NameTower);
+                _item.Img_Tower.sprite = spriteSheet.GetSpriteByName(str_NameTower);
                 _item.typeTower = typeTower;
                 listItem.Add(_item);
             }

@@ -86,8 +86,7 @@ public class LoadData : MonoBehaviour
 
     public void CheckResetInfo()
     {
-        List<ResetInfo> listResetInfo = new List<ResetInfo>();
-        listResetInfo = LoadStreamData.instance.itemDBScript.resetInfo.Where(x => x.version == BuildSettings.bundleVersion).ToList();
+        List<ResetInfo> listResetInfo = LoadStreamData.instance.itemDBScript.resetInfo.Where(x => x.version == BuildSettings.bundleVersion).ToList();
         if(listResetInfo.Count > 0)
         {
             listResetInfo.ForEach(_resetInfo =>

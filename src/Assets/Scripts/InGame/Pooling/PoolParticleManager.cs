@@ -26,7 +26,7 @@ public class PoolParticleManager : MonoBehaviour
         }
         for (int i = 0; i < prefabs; i++)
         {
-            ObjectInstance o = new ObjectInstance(Instantiate(_prefab) as GameObject);
+            ObjectInstance o = new ObjectInstance(Instantiate(_prefab));
             poolDictionary[_poolKey].Enqueue(o);
             o.SetParent(poolHolder.transform); // make the object as a child under the this GameObject
         }

@@ -24,7 +24,7 @@ public class SpawnTower : MonoBehaviour
     public GameObject Spawn(Transform tileNode, Type_Tower _towerID) //call from tile to build and from tower to change to another tower
     {
         prefabTower = GetTowerById(_towerID);
-        GameObject _tower = Instantiate(prefabTower, tileNode.position, prefabTower.transform.rotation) as GameObject;
+        GameObject _tower = Instantiate(prefabTower, tileNode.position, prefabTower.transform.rotation);
         _tower.GetComponent<Tower>().SetUp(managerLoadDataUsedInGame.GetTowerInfoByTowerID(_towerID), managerLoadDataUsedInGame.GetInfoTowerUpgrade(_towerID), managerLoadDataUsedInGame.GetCostToBuiltByTowerID(_towerID));
         _tower.transform.SetParent(tileNode);
         _tower.transform.localPosition = posoffset;

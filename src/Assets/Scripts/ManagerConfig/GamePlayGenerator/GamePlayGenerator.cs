@@ -603,7 +603,7 @@ namespace RoundGenerator
                 int healthCalculated = enemyResume.Where(y => y.enemyID.Equals(x)).Select(y => y.totalHealth).Sum();
                 int correctHealthCalculated = percAppearancePerEnemyResume.Where(y => y.enemyID.Equals(x)).Select(y => y.totalHealthCalculated_enemyCount).SingleOrDefault();
 
-                float percReduction = (float)System.Math.Round((float)correctHealthCalculated / (float)healthCalculated, 3) + percError;
+                float percReduction = (float)System.Math.Round((float)correctHealthCalculated / healthCalculated, 3) + percError;
 
                 // Si la cantidad de vida total es diferente la corregimos
                 if (!healthCalculated.Equals(correctHealthCalculated))

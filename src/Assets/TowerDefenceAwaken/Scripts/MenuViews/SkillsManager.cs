@@ -56,7 +56,7 @@ public class SkillsManager : SimpleMenuPage <SkillsManager> {
 
 	public override void Show () {
 		Reset ();
-		SelectTower (0);
+		SelectSkill (0);
 		base.Show ();
 	}
 
@@ -113,7 +113,7 @@ public class SkillsManager : SimpleMenuPage <SkillsManager> {
 		}
 	}
 
-	void SelectTower (int _index) {
+	void SelectSkill (int _index) {
 		OnClick_btn_Skill (listItem [_index]);
 	}
 
@@ -213,7 +213,7 @@ public class SkillsManager : SimpleMenuPage <SkillsManager> {
 		Clear ();
 		LoadSkillsData ();
 		FillContainerSkills (false);
-		SelectTower ((int)currentItemSelected.typeSkill);
+		SelectSkill ((int)currentItemSelected.typeSkill);
 	}
 
 	void Clear () {

@@ -190,7 +190,7 @@ public class GameResumen : MonoBehaviour
 
             currentLives = Manager.instance._lives;
             totalLives = ManagerLoadDataUsedInGame.instance.GetMapInfoLives();
-            calculatePercentageLives =  (float) System.Math.Round((float)currentLives / (float)totalLives,2);
+            calculatePercentageLives =  (float) System.Math.Round((float)currentLives / totalLives,2);
 
             GameResumen.instance.ratingInfo.OrderByDescending(x => x.rating).ToList().ForEach(x => {
                 if(calculatePercentageLives >= x.percentageLives && !setRatingValue) {

@@ -85,7 +85,7 @@ public class ScoreManager
 
         totalEnemys = ManagerLoadDataUsedInGame.instance.GetTotalEnemies();
 
-        float percentageKill = (float) Decimal.Round(Convert.ToDecimal((float)(numEnemysDestroyed * 100) / (float)totalEnemys),1);
+        float percentageKill = (float) Decimal.Round(Convert.ToDecimal((float)(numEnemysDestroyed * 100) / totalEnemys),1);
 
         scoreStageFailed.TMPro_KillRatio_text.text = "Kill Ratio " + percentageKill.ToString() + "%";
         killRatio = (numEnemysDestroyed * 2);
@@ -117,7 +117,7 @@ public class ScoreManager
 
         totalEnemys = ManagerLoadDataUsedInGame.instance.GetTotalEnemies();
 
-        float percentageKill = (float) Decimal.Round(Convert.ToDecimal((float)(numEnemysDestroyed * 100) / (float)totalEnemys),1);
+        float percentageKill = (float) Decimal.Round(Convert.ToDecimal((float)(numEnemysDestroyed * 100) / totalEnemys),1);
 
         scoreStageClear.TMPro_KillRatio_text.text = "Kill Ratio " + percentageKill.ToString() + "%";
         killRatio = numEnemysDestroyed * 3;

@@ -26,7 +26,7 @@ public class PoolManager : MonoBehaviour
         {
             for (int i = 0; i < towerInfo.numOfBulletPrefab; i++)
             {
-                ObjectInstance newObject = new ObjectInstance(Instantiate(prefab) as GameObject,towerInfo);
+                ObjectInstance newObject = new ObjectInstance(Instantiate(prefab),towerInfo);
                 poolDictionary[poolKey].Enqueue(newObject);
                 newObject.SetParent(poolHolder.transform); // make the object as a child under the this GameObject
             }
@@ -44,7 +44,7 @@ public class PoolManager : MonoBehaviour
             poolDictionary.Add(poolKey, new Queue<ObjectInstance>());
             for (int i = 0; i < towerInfo.numOfBulletPrefab; i++)
             {
-                ObjectInstance newObject = new ObjectInstance(Instantiate(prefab) as GameObject, towerInfo);
+                ObjectInstance newObject = new ObjectInstance(Instantiate(prefab), towerInfo);
                 poolDictionary[poolKey].Enqueue(newObject);
                 newObject.SetParent(poolHolder.transform); // make the object as a child under the this GameObject
             }

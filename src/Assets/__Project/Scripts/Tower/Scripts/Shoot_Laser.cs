@@ -18,9 +18,9 @@ public class Shoot_Laser : ShootPivotPoint
 
     void Awake()
     {
-        beamStart = Instantiate(prefab_BeamStart, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
-        beamEnd = Instantiate(prefab_BeamEnd, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
-        beam = Instantiate(prefab_Beam, new Vector3(0, 0, 0), Quaternion.identity) as GameObject;
+        beamStart = Instantiate(prefab_BeamStart, new Vector3(0, 0, 0), Quaternion.identity);
+        beamEnd = Instantiate(prefab_BeamEnd, new Vector3(0, 0, 0), Quaternion.identity);
+        beam = Instantiate(prefab_Beam, new Vector3(0, 0, 0), Quaternion.identity);
         line = beam.GetComponent<LineRenderer>();
 
         SetAudio();
@@ -127,8 +127,7 @@ public class Shoot_Laser : ShootPivotPoint
 
     private void SetAudio()
     {
-        AudioSource source;
-        source = beamStart.GetComponent<AudioSource>();
+        AudioSource source = beamStart.GetComponent<AudioSource>();
         source.volume = AudioManager.instance.GetVolume(Type_AudioSource.Sound);
         source.mute = AudioManager.instance.GetMuteSts(Type_AudioSource.Sound);
     }
