@@ -282,7 +282,7 @@ public class LoadDataServ : MonoBehaviour
 		}
 	}
 
-	public IEnumerator PostCheckInDiaryReward()
+	public IEnumerator PostCheckInDailyReward()
 	{
 		WWWForm form = new WWWForm();
 		form.AddField("playerID", itemDB.user.playerID);

@@ -42,10 +42,10 @@ public class ItemAchievementContainer : MonoBehaviour {
         numResources = 0;
     }
 
-    public void AddResources(string mount){
+    public void AddResources(string amount){
         if (numResources == 2)
             TMPro_Amount.text = TMPro_Amount.text + Environment.NewLine;
         numResources++;
-        TMPro_Amount.text = TMPro_Amount.text + mount;
+        TMPro_Amount.text = TMPro_Amount.text + amount;
     }
 }

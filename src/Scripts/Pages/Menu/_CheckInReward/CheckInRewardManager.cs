@@ -32,7 +32,7 @@ public class CheckInRewardManager : SimpleMenuPage<CheckInRewardManager> {
     }
 
     IEnumerator LoadProgress() {
-        yield return StartCoroutine(LoadDataServ.instance.PostCheckInDiaryReward());
+        yield return StartCoroutine(LoadDataServ.instance.PostCheckInDailyReward());
         yield return StartCoroutine(LoadDataServ.instance.GetUserProgressCheckInReward());
         userProgressCheckInDailyReward = LoadDataServ.instance.itemDB.userProgressCheckInDailyReward;
         SetUp();
@@ -42,8 +42,7 @@ public class CheckInRewardManager : SimpleMenuPage<CheckInRewardManager> {
     void SetUp() {
         for (int index = 0; index < userProgressCheckInDailyReward.Count; index++) {
             var itemReward = userProgressCheckInDailyReward[index];
-            string spReward = string.Empty;
-            spReward = itemReward.typeReward.ToString();
+            string spReward = itemReward.typeReward.ToString();
             var item = containerItems.GetChild(index).GetComponent<ItemCheckInReward>();
             item.SetUp(SpriteManager.instance.GetSpriteByName(spReward), 
                 itemReward.amount.ToString() + " " + spReward + "(s)",

@@ -52,11 +52,11 @@ public class MessagesManager : SimpleMenuPage<MessagesManager> {
     }
 
     void Start() {
-        StartCoroutine(FillContainerAchievements());
+        StartCoroutine(FillContainerMessages());
     }
 
     public override void Show() {
-        StartCoroutine(FillContainerAchievements());
+        StartCoroutine(FillContainerMessages());
         base.Show();
     }
 
@@ -65,7 +65,7 @@ public class MessagesManager : SimpleMenuPage<MessagesManager> {
         Notification.SetActive(CheckIfThereAreNotification());
     }
 
-    IEnumerator FillContainerAchievements() {
+    IEnumerator FillContainerMessages() {
         Clear();
         yield return StartCoroutine(LoadDataServ.instance.GetMessageUserData());
         messageUserData = LoadDataServ.instance.itemDB.messageUserData;
