@@ -47,7 +47,7 @@ public class ManagerLoadDataUsedInGame : MonoBehaviour
 		GetLoadData();
 		GetSkillsInfo();
 		GetTowersInfo();
-		GetResoucesWinPerRoundInfo();
+		GetResourcesWinPerRoundInfo();
 		GetMapInfo();
 		GetEnemiesInfo();
 		UpdateTowersInfo();
@@ -234,7 +234,7 @@ public class ManagerLoadDataUsedInGame : MonoBehaviour
 	}
 
 
-	void GetResoucesWinPerRoundInfo()
+	void GetResourcesWinPerRoundInfo()
 	{
 		infoResourcesWinPerRoundDetail = ObjectCopier.Clone(itemDBRoundInfo.resourcesWinPerRoundDetail);
 	}

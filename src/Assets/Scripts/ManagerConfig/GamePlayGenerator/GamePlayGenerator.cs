@@ -676,7 +676,7 @@ namespace RoundGenerator
             // Filling by balance method
             while (roundIncResume.Where(x => x.addMoreEnemies.Equals(true)).Count() > 0 && currentIdEnem <= maxIndex)
             {
-                // Add one by one enemitie
+                // Add one by one enemy
                 for (int roundID = 1; roundID <= roundID_current; roundID++)
                 {
                     if (currentIdEnem <= maxIndex)
@@ -741,13 +741,13 @@ namespace RoundGenerator
                                 {
                                     if ((_roundInfo.currentHealth + _enemyInfo.totalHealth) <= roundIncResume.Where(x => x.roundID.Equals((_roundInfo.roundID + 1))).SingleOrDefault().currentHealth)
                                     {
-                                        _roundInfo.AddEnemyWitoutHealthLimit(_enemyInfo);
+                                        _roundInfo.AddEnemyWithoutHealthLimit(_enemyInfo);
                                         EnemyHasBeenAdded = true;
                                     }
                                 }
                                 else if ((_roundInfo.roundID + 1) > maxRoundID)
                                 {
-                                    _roundInfo.AddEnemyWitoutHealthLimit(_enemyInfo);
+                                    _roundInfo.AddEnemyWithoutHealthLimit(_enemyInfo);
                                     EnemyHasBeenAdded = true;
                                 }
                             }
@@ -821,7 +821,7 @@ namespace RoundGenerator
 
                 while (waveInfo.Where(x => x.roundID.Equals(_roundID) && x.addMoreEnemies.Equals(true)).Count() > 0 && addEnemy)
                 {
-                    // Add one by one enemitie
+                    // Add one by one enemy
                     for (int WaveID = maxWaveID; WaveID >= roundID_current; WaveID--)
                     {
                         if (addEnemy)
@@ -855,14 +855,14 @@ namespace RoundGenerator
                                 {
                                     if ((_waveInfo.currentHealth + _enemyInfo.totalHealth) <= waveInfo.Where(x => x.roundID.Equals(_roundID) && x.waveID.Equals(_waveInfo.waveID + 1)).SingleOrDefault().currentHealth)
                                     {
-                                        _waveInfo.AddEnemyWitoutHealthLimit(_enemyInfo);
+                                        _waveInfo.AddEnemyWithoutHealthLimit(_enemyInfo);
                                         addEnemy = roundInfo.ReduceIndex();
                                         EnemyHasBeenAdded = true;
                                     }
                                 }
                                 else if ((_waveInfo.waveID + 1) > maxWaveID)
                                 {
-                                    _waveInfo.AddEnemyWitoutHealthLimit(_enemyInfo);
+                                    _waveInfo.AddEnemyWithoutHealthLimit(_enemyInfo);
                                     addEnemy = roundInfo.ReduceIndex();
                                     EnemyHasBeenAdded = true;
                                 }

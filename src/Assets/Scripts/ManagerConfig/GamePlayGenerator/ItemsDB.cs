@@ -498,7 +498,7 @@ namespace RoundGenerator
             return this.addMoreEnemies;
         }
 
-        public void AddEnemyWitoutHealthLimit(EnemyDetail newEnemy)
+        public void AddEnemyWithoutHealthLimit(EnemyDetail newEnemy)
         {
             this.currentHealth += newEnemy.totalHealth;
             this.deltaHealth = this.totalHealth - this.currentHealth;
@@ -560,12 +560,12 @@ namespace RoundGenerator
         public bool addMoreEnemies;
         public List<EnemyDetailGroup> listEnemies = new List<EnemyDetailGroup>();
 
-        public WaveInfo(int _roundID, int _waveID, int _totalHealth, int _currenHealth, int _deltaHealth)
+        public WaveInfo(int _roundID, int _waveID, int _totalHealth, int _currentHealth, int _deltaHealth)
         {
             this.roundID = _roundID;
             this.waveID = _waveID;
             this.totalHealth = _totalHealth;
-            this.currentHealth = _currenHealth;
+            this.currentHealth = _currentHealth;
             this.deltaHealth = _deltaHealth;
             this.addMoreEnemies = true;
         }
@@ -601,7 +601,7 @@ namespace RoundGenerator
             return this.addMoreEnemies;
         }
 
-        public void AddEnemyWitoutHealthLimit(EnemyDetail newEnemy)
+        public void AddEnemyWithoutHealthLimit(EnemyDetail newEnemy)
         {
             bool newEnemyFind = false;
             this.currentHealth += newEnemy.totalHealth;

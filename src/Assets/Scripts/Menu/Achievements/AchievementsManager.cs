@@ -148,7 +148,7 @@ public class AchievementsManager : SimpleMenuPage<AchievementsManager>
         FillAchievementsStageCompleted();
         FillAchievementsDestroyEnemies();
         FillAchievementsResourcesUsed();
-        FillAchievementsStarsAquire();
+        FillAchievementsStarsAcquire();
 
         Notification.SetActive(CheckIfThereAreNotification());
     }
@@ -169,7 +169,7 @@ public class AchievementsManager : SimpleMenuPage<AchievementsManager>
         });
     }
 
-    void FillAchievementsStarsAquire(bool AddItem = true)
+    void FillAchievementsStarsAcquire(bool AddItem = true)
     {
         int numStarsAcquire_GameMode_Easy = LoadData.instance.itemDB.GetNumOfStarsByGameMode(Difficulty.Easy);
         int numStarsAcquire_GameMode_Medium = LoadData.instance.itemDB.GetNumOfStarsByGameMode(Difficulty.Medium);

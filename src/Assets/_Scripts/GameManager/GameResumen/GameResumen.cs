@@ -171,7 +171,7 @@ public class GameResumen : MonoBehaviour
             if(rating > 0) {
                 
                 score = GameResumen.instance.scoreManager.total;                
-                GameResumen.instance.StartCoroutine(AnimStarsObtanied());
+                GameResumen.instance.StartCoroutine(AnimStarsObtained());
 
                 LoadData.instance.UpdateStagesCompletedDetail(gameConfig.difficulty);
                 
@@ -222,7 +222,7 @@ public class GameResumen : MonoBehaviour
             }
         }
 
-        IEnumerator AnimStarsObtanied () {
+        IEnumerator AnimStarsObtained () {
             for (int i = 0; i < rating; i++) {
                 listStars[i].gameObject.SetActive(true);
                 listStars[i].Play();
