@@ -117,6 +117,7 @@ public class StageTests
             Host.Run("click Tile_1");
             Host.Run("click ShopTowerManager.btnUpgrade");
             Tower sharp = UnityEngine.Object.FindObjectsOfType(typeof(Tower)).Cast<Tower>().Single();
+            Assert.NotEqual(0f, sharp.transform.rotation.eulerAngles.y);
             Assert.Equal(("310", 12f, 6.6f), (Text("Manager.TMPro_Gold"), sharp.currentTowerLvUpgrade.damage, sharp.currentTowerLvUpgrade.range));
             Assert.Contains("Sharp_Tower.level1: [LevelMark]", Host.Show("Sharp_Tower"));
             Assert.Equal("91", Text("ShopTowerManager.TMPro_Sell"));
@@ -129,6 +130,27 @@ public class StageTests
             Assert.Equal("1", Text("Manager.TMPro_Gold"));
             Host.Run("click Tile_3");
             Assert.Equal("ShopTowerManager.Sharp_Tower is not interactable", Host.Run("click ShopTowerManager.Sharp_Tower"));
+        }
+        finally { server.Stop(); }
+    }
+
+    [Fact]
+    public void LaserBeamThatHitsNothingGoesAHundredOnEndsAndLeavesTheBeamMaterialAssetAlone()
+    {
+        GameServer server = Stage();
+        try
+        {
+            Build("Tile_1", "Laser_Tower");
+            Shoot_Laser laser = UnityEngine.Object.FindObjectsOfType(typeof(Shoot_Laser)).Cast<Shoot_Laser>().Single();
+            LineRenderer line = Host.Find("Beam").GetComponent<LineRenderer>();
+            WaitFor(() => line.enabled, 60);
+            foreach (Collider collider in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
+                collider.enabled = collider.gameObject.tag == TagKey.Enemy ? false : collider.enabled;
+            Engine.Run(0.1f);
+            Assert.Equal(100f, Vector3.Distance(Host.Find("BeamStart").transform.position, Host.Find("BeamEnd").transform.position), 2);
+            Host.Run("wait 2");
+            Assert.False(line.enabled);
+            Assert.Equal(new Vector2(0, 0), laser.prefab_Beam.GetComponent<LineRenderer>().sharedMaterial.mainTextureOffset);
         }
         finally { server.Stop(); }
     }

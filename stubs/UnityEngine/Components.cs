@@ -8,7 +8,7 @@ namespace UnityEngine
 {
 	public class Sprite : Object { }
 
-	public class Material
+	public class Material : Object
 	{
 		public Vector2 mainTextureScale { get; set; }
 		public Vector2 mainTextureOffset { get; set; }
@@ -21,7 +21,10 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		Vector3[] positions = new Vector3[0];
+		Material ownMaterial;
 		public Material sharedMaterial { get; set; } = new Material();
+		/// <summary>This renderer's own copy of the shared material, made on first use.</summary>
+		public Material material { get { if (ownMaterial == null) sharedMaterial = ownMaterial = new Material { mainTextureScale = sharedMaterial.mainTextureScale, mainTextureOffset = sharedMaterial.mainTextureOffset }; return ownMaterial; } }
 		public int positionCount { get { return positions.Length; } set { Array.Resize(ref positions, value); } }
 		public void SetPosition(int index, Vector3 position) { positions[index] = position; }
 	}

@@ -5,6 +5,10 @@ public class AnimTowerRange : MonoBehaviour
 {
     private bool anim = true;
     private float change = 0.6f;
+    private void OnEnable()
+    {
+        StartCoroutine(Anim());
+    }
     private IEnumerator Anim()
     {
         while (anim)

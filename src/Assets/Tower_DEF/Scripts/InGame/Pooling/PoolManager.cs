@@ -17,6 +17,9 @@ public class PoolManager : MonoBehaviour
     }
     public void ClearPool() // use this when we want to remove all the bullets
     {
+        foreach (Queue<ObjectInstance> pool in poolDictionary.Values)
+            foreach (ObjectInstance o in pool)
+                o.Remove();
         poolDictionary.Clear();
     }
     public void AddPool(GameObject prefab, Tower towerInfo, int instanceID)

@@ -71,7 +71,7 @@ public class Shoot_Laser : ShootPivotPoint
                     end = hit.point - (dir.normalized * beamEndOffset);
                 }
                 else
-                    end = transform.position + (dir * 100);
+                    end = start + (dir.normalized * 100);
 
 
                 beamEnd.transform.position = end;
@@ -81,15 +81,15 @@ public class Shoot_Laser : ShootPivotPoint
                 beamEnd.transform.LookAt(beamStart.transform.position);
 
                 float distance = Vector3.Distance(start, end);
-                line.sharedMaterial.mainTextureScale = new Vector2(distance / textureLengthScale, 1);
-                line.sharedMaterial.mainTextureOffset -= new Vector2(Time.deltaTime * textureScrollSpeed, 0);
+                line.material.mainTextureScale = new Vector2(distance / textureLengthScale, 1);
+                line.material.mainTextureOffset -= new Vector2(Time.deltaTime * textureScrollSpeed, 0);
 
 
                 if (currentTime >= currentTimeDamage)
                 {
                     currentTimeDamage += timeDamage;
 
-                    if (hit.collider.GetType() == typeof(BoxCollider))
+                    if (hit.collider != null && hit.collider.GetType() == typeof(BoxCollider))
                     {
                         if (targets.GetTarget(0).GetComponent<EnemyHealth>().TowerHitEnemy(damage))
                         {
@@ -97,7 +97,7 @@ public class Shoot_Laser : ShootPivotPoint
                             targets = new Targets();
                         }
                     }
-                    else
+                    else if (hit.collider != null)
                     {
                         targets.GetTarget(0).GetComponent<EnemyDefense>().TowerHitShield(damage);
 

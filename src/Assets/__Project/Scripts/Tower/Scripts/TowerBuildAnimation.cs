@@ -26,7 +26,7 @@ public class TowerBuildAnimation : MonoBehaviour
         while (true)
         {
 
-            transform.localScale = new Vector3(transform.localScale.x - change, transform.localScale.y - change, transform.localScale.y - change);
+            transform.localScale = new Vector3(transform.localScale.x - change, transform.localScale.y - change, transform.localScale.z - change);
             if (transform.localScale.x < 0.2f)
             {
                 transform.localScale = new Vector3(0.4f, 0.4f, 0.4f);
