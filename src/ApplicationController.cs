@@ -131,7 +131,7 @@ public class AdvertisementData
 
     public bool BeginShowAdsBasedNumGames()
     {
-        return minNumGamesPlayedToShowAds < listAdsUnityData.Select(x => x.gamesCount).Sum();
+        return minNumGamesPlayedToShowAds <= listAdsUnityData.Select(x => x.gamesCount).Sum();
     }
 
     public AdsUnityData GetTodayInfo()

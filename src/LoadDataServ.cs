@@ -54,7 +54,7 @@ public class LoadDataServ : MonoBehaviour
 	{
 		yield return StartCoroutine(CreateDefaultUser());
 
-		if (itemDB.user.playerID != -1)
+		if (itemDB.user.playerID > 0)
 		{
 			PlayerPrefs.SetString(PlayerPrefsKey.username, itemDB.user.username);
 			PlayerPrefs.SetString(PlayerPrefsKey.password, itemDB.user.password);
@@ -71,6 +71,7 @@ public class LoadDataServ : MonoBehaviour
 		
 		string data = www.downloadHandler.text;
 		string responseCode = www.responseCode.ToString();
+		www.Dispose();
 
 		data = data.Replace("[", string.Empty).Replace("]", string.Empty);
 		if (data.Length != 0 && responseCode == "200") 

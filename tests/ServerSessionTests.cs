@@ -45,7 +45,18 @@ public class ServerSessionTests
             Game.Start(data, url);
             Assert.True(LoadDataServ.instance.loggedIn);
 
-            // A second player (a new data folder) meets the taken name and a wrong password.
+            // Spaces around the name and password are dropped on register as on log-in.
+            Game.Start(Game.NewDataFolder(), url);
+            Host.Run("click MenuManager.btnRanking");
+            Host.Run("click RankingManager.logIn.btnLogIn");
+            Host.Run("click LogInRegister.LogIn.btnRegister");
+            foreach (string field in new[] { "UserName", "Password", "ConfirmPassword" })
+                Host.Find("LogInRegister.Register.InputField_" + field).GetComponent<TMPro.TMP_InputField>().text = field == "UserName" ? " bob1 " : " password1 ";
+            Host.Run("click LogInRegister.Register.btnRegister");
+            Host.Run("wait 2");
+            Assert.Equal(("bob1", true), (LoadDataServ.instance.itemDB.user.username, LoadDataServ.instance.loggedIn));
+
+            // Another player (a new data folder) meets the taken name and a wrong password.
             Game.Start(Game.NewDataFolder(), url);
             Host.Run("click MenuManager.btnRanking");
             Host.Run("click RankingManager.logIn.btnLogIn");

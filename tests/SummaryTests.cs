@@ -164,6 +164,11 @@ public class SummaryTests
 
             Again(today => today.gamesCount = 7);
             Assert.True(Active("RateOnStore.containerMenu"));
+
+            // Ads begin with the game that brings the count to the minimum.
+            LoadData.instance.itemDB.advertisementData.listAdsUnityData[0].gamesCount = 0;
+            Again(today => { today.gamesCount = 9; today.numAdsShow = 0; });
+            Assert.Equal(2, Advertisement.shown.Count);
         }
         finally { server.Stop(); }
     }

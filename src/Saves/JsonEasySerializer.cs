@@ -47,6 +47,7 @@ public class JsonEasySerializer
             while (!www.isDone) { }
             string persis_Path = Path.Combine(Application.persistentDataPath, _filename);
             File.WriteAllBytes(persis_Path, www.bytes);
+            www.Dispose();
             path = persis_Path;
         }
         else if (Application.platform == RuntimePlatform.IPhonePlayer)

@@ -136,6 +136,7 @@ namespace UnityEngine
 		public WWW(string url) { bytes = File.ReadAllBytes(url); }
 		public bool isDone { get { return true; } }
 		public byte[] bytes { get; }
+		public void Dispose() { }
 	}
 }
 
@@ -225,6 +226,8 @@ namespace UnityEngine.Networking
 		{
 			return new UnityWebRequest(new HttpRequestMessage(HttpMethod.Post, uri) { Content = new FormUrlEncodedContent(formData.fields) });
 		}
+
+		public void Dispose() { request.Dispose(); }
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{

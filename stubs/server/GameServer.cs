@@ -129,7 +129,7 @@ public class GameServer
         {
             case "GET createGuestUser": return CreateGuestUser();
             case "POST logIn": return LogIn(form["username"], form["password"]);
-            case "POST register": return Register(int.Parse(form["playerID"]), form["username"].Trim(), form["password"].Trim());
+            case "POST register": return Register(int.Parse(form["playerID"]), form["username"], form["password"]);
             case "POST rankingData":
                 data.scores.Add(new Score
                 {

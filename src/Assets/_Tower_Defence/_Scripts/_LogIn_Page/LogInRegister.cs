@@ -72,6 +72,7 @@ public class LogInRegister : SimpleMenuPage<LogInRegister>
             yield return www.SendWebRequest();
             string data = www.downloadHandler.text;
             responseCode = www.responseCode.ToString();
+            www.Dispose();
             data = data.Replace("[", string.Empty).Replace("]", string.Empty);
             if (data.Length != 0)
             {
@@ -186,8 +187,8 @@ public class LogInRegister : SimpleMenuPage<LogInRegister>
         {
             WWWForm form = new WWWForm();
             form.AddField("playerID", LoadDataServ.instance.itemDB.user.playerID);
-            form.AddField("username", InputField_UserName.text);
-            form.AddField("password", InputField_Password.text);
+            form.AddField("username", InputField_UserName.text.Trim());
+            form.AddField("password", InputField_Password.text.Trim());
             UnityWebRequest www = UnityWebRequest.Post(ServerKey.url + "register/" , form);
             yield return www.SendWebRequest();
             // Response
@@ -199,6 +200,7 @@ public class LogInRegister : SimpleMenuPage<LogInRegister>
             {
                 responseCode = www.responseCode.ToString();
             }
+            www.Dispose();
         }
         void SetText(string statusCode)
         {
