@@ -79,6 +79,8 @@ public static partial class Scenes
         skills.prefabSkillActive = Prefab<ItemSkillContainer>("ItemSkill", prefabs);
         skills.itemSelected.sp = new Sprite { name = "Selected" };
         skills.itemActive.sp = new Sprite { name = "Active" };
+        skills.itemSelected.colorText = new Color(1, 0.8f, 0.1f);
+        skills.itemActive.colorText = new Color(1, 1, 1);
         skills.skillInformation.colorTextEnable = new Color(1, 0.8f, 0.1f);
         skills.skillInformation.colorTextDisable = new Color(0.5f, 0.5f, 0.5f);
         SetCosts(skills.skillInformation.costGold, skills.skillInformation.costGem, skills.skillInformation.costRuby);

@@ -103,6 +103,13 @@ public class HomeTests
             Host.Run("click SkillsManager.skillInformation.btnUpgrade");
             Assert.True(Active("SkillsManager.insufficientResources.containerInsufficient"));
             Assert.Equal("1/3", Text("ItemSkillContainer.TMPro_Lv"));
+
+            // The skill picked before closing shows unpicked when the page opens again on the first.
+            Host.Run("click ItemSkillContainer.btnSkill#2");
+            Host.Run("click SkillsManager.btnClose");
+            Host.Run("click MenuManager.btnSkills");
+            var items = UnityEngine.Object.FindObjectsOfType(typeof(ItemSkillContainer)).Cast<ItemSkillContainer>().ToList();
+            Assert.Equal((SkillsManager.instance.itemSelected.colorText, SkillsManager.instance.itemActive.colorText), (items[0].TMPro_Lv.color, items[1].TMPro_Lv.color));
         }
         finally { server.Stop(); }
     }

@@ -65,6 +65,7 @@ public class SkillsManager : SimpleMenuPage <SkillsManager> {
 		base.Close ();
 		if (currentItemSelected != null) {
 			currentItemSelected.containerImg.sprite = itemActive.sp;
+			currentItemSelected.TMPro_Lv.color = itemActive.colorText;
 		}
 		currentItemSelected = null;
 	}

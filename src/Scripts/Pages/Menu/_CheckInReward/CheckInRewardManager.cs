@@ -23,7 +23,7 @@ public class CheckInRewardManager : SimpleMenuPage<CheckInRewardManager> {
         keysUserPerDay = LoadDataServ.instance.itemDB.keysUserPerDay;
         if (keysUserPerDay.dailyReward > 0) {
             yield return StartCoroutine(LoadProgress());
-            Show();
+            base.Show();
         }
     }
 

@@ -69,6 +69,7 @@ public class MessagesManager : SimpleMenuPage<MessagesManager> {
         Clear();
         yield return StartCoroutine(LoadDataServ.instance.GetMessageUserData());
         messageUserData = LoadDataServ.instance.itemDB.messageUserData;
+        Clear();
         FillMessageData();
         Notification.SetActive(CheckIfThereAreNotification());
         RefreshNotificationPerScrollView(true);
