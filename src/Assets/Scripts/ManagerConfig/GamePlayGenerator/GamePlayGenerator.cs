@@ -698,7 +698,7 @@ namespace RoundGenerator
             }
 
             // Filling by Health
-            if (!currentIdEnem.Equals(maxIndex))
+            if (currentIdEnem <= maxIndex)
             {
                 roundID_current = maxRoundID;
 
@@ -976,6 +976,7 @@ namespace RoundGenerator
             string extension = ".txt";
 
             string folder = @"C:\Users\NorvoLia\Desktop\GamePlay\";
+            System.IO.Directory.CreateDirectory(folder);
 
             string InfoHeader = string.Empty;
 
