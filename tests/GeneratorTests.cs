@@ -33,5 +33,16 @@ public class GeneratorTests
             Assert.Equal(new[] { 1, 2, 3 }.Select(w => inRound.Where(d => d[4] == w.ToString()).Sum(d => int.Parse(d[9]))), waves[(round - 1) / 5]);
             Assert.All(inRound, d => Assert.Equal((round - 1) / 5 % 2, int.Parse(d[10])));
         }
+
+        // Rounds 1 and 2 at 90 health: one spider more than the rounds hold, the last one, still goes into a round.
+        string assets = Directory.CreateTempSubdirectory("tdawaken").FullName;
+        Directory.CreateDirectory(Path.Combine(assets, "StreamingAssets"));
+        File.Copy(Path.Combine(Game.Assets, "StreamingAssets", "streamData.json"), Path.Combine(assets, "StreamingAssets", "streamData.json"));
+        group.trackHealthInfo[0].roundHealth = group.trackHealthInfo[1].roundHealth = 90;
+        File.WriteAllText(Path.Combine(assets, "StreamingAssets", "streamGamePlayGeneratorDataGroup.json"), JsonUtility.ToJson(group));
+        data = Game.NewDataFolder();
+        Host.Start(data, "http://127.0.0.1:9/tdawaken/", assets, "GamePlayGenerator");
+        lines = File.ReadAllLines(Path.Combine(data, @"C:\Users\NorvoLia\Desktop\GamePlay\Generate_GameDetail.txt"));
+        Assert.Equal(76, lines.Select(l => l.Split('|')).Where(d => d[1] == "WorldMap_ID_1_Track_01" && d[2] == "Easy").Sum(d => int.Parse(d[9])));
     }
 }
