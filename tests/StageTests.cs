@@ -145,7 +145,8 @@ public class StageTests
             LineRenderer line = Host.Find("Beam").GetComponent<LineRenderer>();
             WaitFor(() => line.enabled, 60);
             foreach (Collider collider in UnityEngine.Object.FindObjectsOfType(typeof(Collider)))
-                collider.enabled = collider.gameObject.tag == TagKey.Enemy ? false : collider.enabled;
+                if (collider.gameObject.tag == TagKey.Enemy)
+                    collider.enabled = false;
             Engine.Run(0.1f);
             Assert.Equal(100f, Vector3.Distance(Host.Find("BeamStart").transform.position, Host.Find("BeamEnd").transform.position), 2);
             Host.Run("wait 2");
